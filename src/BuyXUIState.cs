@@ -92,7 +92,7 @@ public class BuyXUIState : UIState
 		if(grid != null) {
 			List<StoreItem> coinStoreItems = new List<StoreItem>();
 			foreach(StoreItem storeItem in StoreManager.instance.loadedItems) {
-				GooglePlayInfo googleItem = StoreManager.instance.GetStoreItemInfoFromLocalID(storeItem.storeLocalId);
+				StoreItemInfo googleItem = StoreManager.instance.GetStoreItemInfoFromLocalID(storeItem.storeLocalId);
 				// Store items that grant zero coins are left out of this coin list.
 				if(googleItem.coinToAssignWhenPurchased <= 0) continue;
 				

@@ -61,21 +61,21 @@ public class GameUnlocker : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Relocks only items whose sell mode is not Normal, then deletes every stored unlock key,
-	/// Normal ones included.
+	/// Relocks only items that are sold (sell mode not Free), then deletes every stored unlock
+	/// key, Free ones included.
 	/// </summary>
 	public void ReLockEverything() {
 		Debug.Log("GameUnlocker: removing purchases");
 		
 		for(int i=0; i<GameDirector.instance.characters.Length; i++) {
 			CharacterInfos infos = GameDirector.instance.characters[i].GetComponent<CharacterInfos>();
-			if(infos.sellMode != CharacterInfos.SellMode.Normal) {
+			if(infos.sellMode != SellMode.Free) {
 				infos.unlocked = false;
 			}
 		}
 		
 		foreach(Environment env in WorldDirector.instance.environments) {
-			if(env.cinfo.sellMode != CharacterInfos.SellMode.Normal) {
+			if(env.cinfo.sellMode != SellMode.Free) {
 				env.cinfo.unlocked = false;
 			}
 		}

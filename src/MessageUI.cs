@@ -15,7 +15,7 @@ public class MessageUI : UIState
 	/// <summary>
 	/// The action runs after OK closes the message; null just closes it.
 	/// </summary>
-	public void	Show(string labelText, Action okAction)
+	public void	Show(string labelText, Action okAction = null)
 	{
 		_okAction = okAction;
 		label.text = labelText;

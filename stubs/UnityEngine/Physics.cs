@@ -1,0 +1,285 @@
+// Stand-in for Unity's physics, limited to what the game uses: box colliders (centre, size, trigger
+// flag, material) on layers, ray and line casts against the enabled colliders of active objects in a
+// layer mask (triggers included, a ray starting inside a box does not hit it, as in Unity), and
+// OnTriggerEnter sent to both objects when two boxes start to overlap and one is a trigger.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class PhysicMaterial : Object
+	{
+		public PhysicMaterial(string name) { this.name = name; }
+	}
+
+	public class Collider : Component
+	{
+		[SerializeField] bool m_Enabled = true;
+		[SerializeField] PhysicMaterial m_Material;
+		PhysicMaterial _instance;
+
+		public bool isTrigger;
+
+		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+
+		// Host-facing: the material the collider was built with.
+		public PhysicMaterial sharedMaterial
+		{
+			get { return m_Material; }
+			set { m_Material = value; _instance = null; }
+		}
+
+		// The collider's own copy, named "<name> (Instance)", as Unity hands it out.
+		public PhysicMaterial material
+		{
+			get
+			{
+				if (_instance == null && m_Material != null)
+					_instance = new PhysicMaterial(m_Material.name + " (Instance)");
+				return _instance;
+			}
+		}
+
+		internal bool Live { get { return m_Enabled && !destroyed && owner != null && owner.lifecycleActive && !owner.destroyed; } }
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center = Vector3.zero;
+		[SerializeField] Vector3 m_Size = Vector3.one;
+
+		public Vector3 size { get { return m_Size; } set { m_Size = value; } }
+
+		internal Vector3 WorldCenter { get { return transform.TransformPoint(center); } }
+
+		internal Vector3 HalfExtents
+		{
+			get
+			{
+				Vector3 s = transform.lossyScale;
+				return new Vector3(Math.Abs(m_Size.x * s.x) * 0.5f, Math.Abs(m_Size.y * s.y) * 0.5f, Math.Abs(m_Size.z * s.z) * 0.5f);
+			}
+		}
+
+		// Distance along a unit direction to where the ray enters the box; false when it starts
+		// inside or misses.
+		internal bool Intersect(Vector3 origin, Vector3 direction, out float distance, out Vector3 normal)
+		{
+			distance = 0f;
+			normal = Vector3.zero;
+			Quaternion inv = Quaternion.Inverse(transform.rotation);
+			Vector3 o = inv * (origin - WorldCenter);
+			Vector3 d = inv * direction;
+			Vector3 h = HalfExtents;
+			float[] oo = { o.x, o.y, o.z }, dd = { d.x, d.y, d.z }, hh = { h.x, h.y, h.z };
+			if (Math.Abs(o.x) < h.x && Math.Abs(o.y) < h.y && Math.Abs(o.z) < h.z)
+				return false;
+			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
+			int axis = -1;
+			float sign = 0f;
+			for (int i = 0; i < 3; i++)
+			{
+				if (Math.Abs(dd[i]) < 1e-9f)
+				{
+					if (oo[i] < -hh[i] || oo[i] > hh[i])
+						return false;
+					continue;
+				}
+				float t1 = (-hh[i] - oo[i]) / dd[i], t2 = (hh[i] - oo[i]) / dd[i];
+				float s = -1f;
+				if (t1 > t2)
+				{
+					float tmp = t1; t1 = t2; t2 = tmp;
+					s = 1f;
+				}
+				if (t1 > tmin)
+				{
+					tmin = t1;
+					axis = i;
+					sign = s;
+				}
+				tmax = Math.Min(tmax, t2);
+				if (tmin > tmax)
+					return false;
+			}
+			if (tmin < 0f || axis < 0)
+				return false;
+			distance = tmin;
+			Vector3 n = Vector3.zero;
+			if (axis == 0) n.x = sign; else if (axis == 1) n.y = sign; else n.z = sign;
+			normal = transform.rotation * n;
+			return true;
+		}
+
+		internal void Bounds(out Vector3 min, out Vector3 max)
+		{
+			Vector3 c = WorldCenter, h = HalfExtents;
+			Quaternion r = transform.rotation;
+			Vector3 ax = r * new Vector3(h.x, 0f, 0f), ay = r * new Vector3(0f, h.y, 0f), az = r * new Vector3(0f, 0f, h.z);
+			Vector3 e = new Vector3(Math.Abs(ax.x) + Math.Abs(ay.x) + Math.Abs(az.x), Math.Abs(ax.y) + Math.Abs(ay.y) + Math.Abs(az.y), Math.Abs(ax.z) + Math.Abs(ay.z) + Math.Abs(az.z));
+			min = c - e;
+			max = c + e;
+		}
+
+		// Separating-axis test between two oriented boxes.
+		internal bool Overlaps(BoxCollider other)
+		{
+			Quaternion ra = transform.rotation, rb = other.transform.rotation;
+			Vector3[] a = { ra * Vector3.right, ra * Vector3.up, ra * Vector3.forward };
+			Vector3[] b = { rb * Vector3.right, rb * Vector3.up, rb * Vector3.forward };
+			Vector3 ha = HalfExtents, hb = other.HalfExtents;
+			float[] ea = { ha.x, ha.y, ha.z }, eb = { hb.x, hb.y, hb.z };
+			Vector3 t = other.WorldCenter - WorldCenter;
+			List<Vector3> axes = new List<Vector3>(a);
+			axes.AddRange(b);
+			foreach (Vector3 u in a)
+				foreach (Vector3 v in b)
+				{
+					Vector3 c = Vector3.Cross(u, v);
+					if (c.sqrMagnitude > 1e-8f)
+						axes.Add(c.normalized);
+				}
+			foreach (Vector3 axis in axes)
+			{
+				float ra0 = 0f, rb0 = 0f;
+				for (int i = 0; i < 3; i++)
+				{
+					ra0 += ea[i] * Math.Abs(Vector3.Dot(a[i], axis));
+					rb0 += eb[i] * Math.Abs(Vector3.Dot(b[i], axis));
+				}
+				if (Math.Abs(Vector3.Dot(t, axis)) > ra0 + rb0)
+					return false;
+			}
+			return true;
+		}
+	}
+
+	public struct RaycastHit
+	{
+		internal Collider m_Collider;
+		internal float m_Distance;
+		internal Vector3 m_Point;
+		internal Vector3 m_Normal;
+
+		public Collider collider { get { return m_Collider; } }
+		public float distance { get { return m_Distance; } }
+		public Vector3 point { get { return m_Point; } }
+		public Vector3 normal { get { return m_Normal; } }
+		public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
+	}
+
+	public static class Physics
+	{
+		static readonly List<Collider> _colliders = new List<Collider>();
+		static HashSet<long> _contacts = new HashSet<long>();
+
+		internal static void Add(Collider c) { _colliders.Add(c); }
+		internal static void Remove(Collider c) { _colliders.Remove(c); }
+
+		internal static void Reset()
+		{
+			_colliders.Clear();
+			_contacts.Clear();
+		}
+
+		static List<RaycastHit> Cast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
+		{
+			List<RaycastHit> hits = new List<RaycastHit>();
+			Vector3 dir = direction.normalized;
+			if (dir.sqrMagnitude < 0.5f)
+				return hits;
+			foreach (Collider c in _colliders)
+			{
+				BoxCollider box = c as BoxCollider;
+				if (box == null || !c.Live || (layerMask & (1 << c.gameObject.layer)) == 0)
+					continue;
+				float distance;
+				Vector3 normal;
+				if (box.Intersect(origin, dir, out distance, out normal) && distance <= maxDistance)
+					hits.Add(new RaycastHit { m_Collider = c, m_Distance = distance, m_Point = origin + dir * distance, m_Normal = normal });
+			}
+			return hits;
+		}
+
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
+		{
+			hitInfo = new RaycastHit();
+			List<RaycastHit> hits = Cast(origin, direction, maxDistance, layerMask);
+			if (hits.Count == 0)
+				return false;
+			hitInfo = hits[0];
+			foreach (RaycastHit h in hits)
+				if (h.distance < hitInfo.distance)
+					hitInfo = h;
+			return true;
+		}
+
+		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
+		{
+			return Cast(origin, direction, maxDistance, layerMask).ToArray();
+		}
+
+		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask)
+		{
+			return Raycast(start, end - start, out hitInfo, (end - start).magnitude, layerMask);
+		}
+
+		static bool Listens(GameObject go)
+		{
+			foreach (Component c in go.components)
+				if (c is MonoBehaviour && Host.HasMethod(c.GetType(), "OnTriggerEnter"))
+					return true;
+			return false;
+		}
+
+		// One physics step: trigger enters between boxes that began to overlap since the last step.
+		internal static void Simulate()
+		{
+			List<BoxCollider> live = new List<BoxCollider>();
+			foreach (Collider c in _colliders)
+				if (c is BoxCollider && c.Live)
+					live.Add((BoxCollider)c);
+			int n = live.Count;
+			Vector3[] min = new Vector3[n], max = new Vector3[n];
+			bool[] listens = new bool[n];
+			for (int i = 0; i < n; i++)
+			{
+				live[i].Bounds(out min[i], out max[i]);
+				listens[i] = Listens(live[i].gameObject);
+			}
+			int[] order = new int[n];
+			for (int i = 0; i < n; i++)
+				order[i] = i;
+			Array.Sort(order, (p, q) => min[p].x.CompareTo(min[q].x));
+			HashSet<long> now = new HashSet<long>();
+			List<KeyValuePair<BoxCollider, BoxCollider>> entered = new List<KeyValuePair<BoxCollider, BoxCollider>>();
+			for (int oi = 0; oi < n; oi++)
+			{
+				int i = order[oi];
+				for (int oj = oi + 1; oj < n; oj++)
+				{
+					int j = order[oj];
+					if (min[j].x > max[i].x)
+						break;
+					BoxCollider a = live[i], b = live[j];
+					if (!(a.isTrigger || b.isTrigger) || !(listens[i] || listens[j]))
+						continue;
+					if (min[j].y > max[i].y || min[i].y > max[j].y || min[j].z > max[i].z || min[i].z > max[j].z)
+						continue;
+					if (!a.Overlaps(b))
+						continue;
+					long key = a.instanceId < b.instanceId ? ((long)a.instanceId << 32) | (uint)b.instanceId : ((long)b.instanceId << 32) | (uint)a.instanceId;
+					now.Add(key);
+					if (!_contacts.Contains(key))
+						entered.Add(new KeyValuePair<BoxCollider, BoxCollider>(a, b));
+				}
+			}
+			_contacts = now;
+			foreach (KeyValuePair<BoxCollider, BoxCollider> pair in entered)
+			{
+				Host.SendTrigger(pair.Key.gameObject, pair.Value);
+				Host.SendTrigger(pair.Value.gameObject, pair.Key);
+			}
+		}
+	}
+}
