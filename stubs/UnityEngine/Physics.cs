@@ -1,7 +1,8 @@
 // Stand-in for Unity's physics, limited to what the game uses: box colliders (centre, size, trigger
 // flag, material) on layers, ray and line casts against the enabled colliders of active objects in a
 // layer mask (triggers included, a ray starting inside a box does not hit it, as in Unity), and
-// OnTriggerEnter sent to both objects when two boxes start to overlap and one is a trigger.
+// OnTriggerEnter sent to both objects when two boxes start to overlap and one is a trigger (and, as
+// in Unity, one of them moves with a Rigidbody).
 using System;
 using System.Collections.Generic;
 
@@ -154,6 +155,13 @@ namespace UnityEngine
 		}
 	}
 
+	// Host-facing: colliders on an object with a rigidbody, or below it, move with it and meet
+	// triggers; Unity sends trigger events only where one of the two has one.
+	public class Rigidbody : Component
+	{
+		public bool isKinematic = true;
+	}
+
 	public struct RaycastHit
 	{
 		internal Collider m_Collider;
@@ -224,47 +232,45 @@ namespace UnityEngine
 			return Raycast(start, end - start, out hitInfo, (end - start).magnitude, layerMask);
 		}
 
-		static bool Listens(GameObject go)
+		// The rigidbody a collider moves with: on its own object or on a parent.
+		static Rigidbody Body(Collider c)
 		{
-			foreach (Component c in go.components)
-				if (c is MonoBehaviour && Host.HasMethod(c.GetType(), "OnTriggerEnter"))
-					return true;
-			return false;
+			for (Transform t = c.transform; t != null; t = t.parent)
+			{
+				Rigidbody rb = t.GetComponent<Rigidbody>();
+				if (rb != null)
+					return rb;
+			}
+			return null;
 		}
 
-		// One physics step: trigger enters between boxes that began to overlap since the last step.
+		// One physics step: trigger enters where a collider that moves with a rigidbody began to
+		// overlap another collider since the last step, one of the two being a trigger.
 		internal static void Simulate()
 		{
 			List<BoxCollider> live = new List<BoxCollider>();
 			foreach (Collider c in _colliders)
 				if (c is BoxCollider && c.Live)
 					live.Add((BoxCollider)c);
-			int n = live.Count;
-			Vector3[] min = new Vector3[n], max = new Vector3[n];
-			bool[] listens = new bool[n];
-			for (int i = 0; i < n; i++)
-			{
-				live[i].Bounds(out min[i], out max[i]);
-				listens[i] = Listens(live[i].gameObject);
-			}
-			int[] order = new int[n];
-			for (int i = 0; i < n; i++)
-				order[i] = i;
-			Array.Sort(order, (p, q) => min[p].x.CompareTo(min[q].x));
 			HashSet<long> now = new HashSet<long>();
 			List<KeyValuePair<BoxCollider, BoxCollider>> entered = new List<KeyValuePair<BoxCollider, BoxCollider>>();
-			for (int oi = 0; oi < n; oi++)
+			foreach (BoxCollider a in live)
 			{
-				int i = order[oi];
-				for (int oj = oi + 1; oj < n; oj++)
+				Rigidbody body = Body(a);
+				if (body == null)
+					continue;
+				Vector3 amin, amax;
+				a.Bounds(out amin, out amax);
+				foreach (BoxCollider b in live)
 				{
-					int j = order[oj];
-					if (min[j].x > max[i].x)
-						break;
-					BoxCollider a = live[i], b = live[j];
-					if (!(a.isTrigger || b.isTrigger) || !(listens[i] || listens[j]))
+					if (b == a || !(a.isTrigger || b.isTrigger))
 						continue;
-					if (min[j].y > max[i].y || min[i].y > max[j].y || min[j].z > max[i].z || min[i].z > max[j].z)
+					Rigidbody other = Body(b);
+					if (other == body || (other != null && b.instanceId < a.instanceId))
+						continue;
+					Vector3 bmin, bmax;
+					b.Bounds(out bmin, out bmax);
+					if (bmin.x > amax.x || amin.x > bmax.x || bmin.y > amax.y || amin.y > bmax.y || bmin.z > amax.z || amin.z > bmax.z)
 						continue;
 					if (!a.Overlaps(b))
 						continue;

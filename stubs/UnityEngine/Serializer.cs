@@ -23,7 +23,7 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || f.IsNotSerialized || f.IsLiteral)
+					if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsLiteral)
 						continue;
 					if (!f.IsPublic && f.GetCustomAttribute(typeof(SerializeField)) == null)
 						continue;
@@ -53,7 +53,8 @@ namespace UnityEngine
 
 		static bool IsPlainClass(Type t)
 		{
-			return t.IsClass && !t.IsArray && t != typeof(string) && !typeof(Object).IsAssignableFrom(t) && !t.IsGenericType;
+			return t.IsClass && !t.IsArray && t != typeof(string) && !typeof(Object).IsAssignableFrom(t) && !t.IsGenericType
+				&& t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
 		}
 
 		internal static void ApplyDefaults(object target) { ApplyDefaults(target, 0); }

@@ -38,7 +38,7 @@ namespace UnityEngine
 		}
 
 		// Reparenting keeps the world pose, as Unity's parent setter does.
-		internal void SetParent(Transform newParent, bool worldPositionStays)
+		public void SetParent(Transform newParent, bool worldPositionStays)
 		{
 			if (newParent == _parent)
 				return;
@@ -117,6 +117,15 @@ namespace UnityEngine
 		public void RotateAroundLocal(Vector3 axis, float angle)
 		{
 			_localRotation = _localRotation * Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis);
+		}
+
+		// Host-facing: whether this is parent or the parent's descendant.
+		public bool IsChildOf(Transform parent)
+		{
+			for (Transform t = this; t != null; t = t._parent)
+				if (t == parent)
+					return true;
+			return false;
 		}
 
 		public int childCount { get { return _children.Count; } }

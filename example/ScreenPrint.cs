@@ -1,0 +1,144 @@
+// What the player sees, as text: the current screen, every visible label with its text, the visible
+// buttons (the names tap takes), check boxes and sliders, any message or confirm box, the debug
+// GUI, the runner in the world, and the music playing.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Text;
+using UnityEngine;
+
+namespace Start
+{
+	static class ScreenPrint
+	{
+		static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
+
+		// Active, and not faded out by a panel above it.
+		public static bool Visible(GameObject go)
+		{
+			if (go == null || !go.activeInHierarchy)
+				return false;
+			for (Transform t = go.transform; t != null; t = t.parent)
+			{
+				UIPanel panel = t.GetComponent<UIPanel>();
+				if (panel != null && panel.alpha <= 0.01f)
+					return false;
+			}
+			return true;
+		}
+
+		public static string Path(GameObject go)
+		{
+			List<string> parts = new List<string>();
+			for (Transform t = go.transform; t != null; t = t.parent)
+				if (t.parent != null || t.name != "UI Root")
+					parts.Insert(0, t.name);
+			return string.Join("/", parts);
+		}
+
+		static GameObject Shown<T>() where T : Component
+		{
+			foreach (GameObject go in Host.sceneObjects)
+				if (go.GetComponent<T>() != null && Visible(go))
+					return go;
+			return null;
+		}
+
+		// The buttons, check boxes and sliders the player can reach: while a message or confirm box
+		// is up, only its own.
+		public static List<GameObject> Controls()
+		{
+			GameObject modal = Shown<MessageUI>() ?? Shown<ConfirmUI>();
+			List<GameObject> list = new List<GameObject>();
+			foreach (GameObject go in Host.sceneObjects)
+				if ((go.GetComponent<UIButtonMessage>() != null || go.GetComponent<UIToggle>() != null || go.GetComponent<UISlider>() != null) && Visible(go) && (modal == null || go.transform.IsChildOf(modal.transform)))
+					list.Add(go);
+			return list;
+		}
+
+		static string ControlText(GameObject go)
+		{
+			UIToggle toggle = go.GetComponent<UIToggle>();
+			if (toggle != null)
+				return go.name + (toggle.value ? " [x]" : " [ ]");
+			UISlider slider = go.GetComponent<UISlider>();
+			if (slider != null)
+				return go.name + " =" + slider.value.ToString("0.00", Inv);
+			UIButton button = go.GetComponent<UIButton>();
+			return go.name + (button != null && !button.isEnabled ? " (disabled)" : string.Empty);
+		}
+
+		public static string Print()
+		{
+			StringBuilder sb = new StringBuilder();
+			UIManager ui = UIManager.ThereIsAnActiveInstance() ? UIManager.instance : null;
+			if (ui != null && ui.currentState != null)
+				sb.AppendLine("== screen: " + ui.currentState.name + " (" + ui.currentState.GetType().Name + ")");
+			else
+				sb.AppendLine("== scene: " + Host.loadedLevelName);
+
+			List<string> labels = new List<string>();
+			GameObject message = Shown<MessageUI>(), confirm = Shown<ConfirmUI>();
+			foreach (GameObject go in Host.sceneObjects)
+			{
+				if (!Visible(go))
+					continue;
+				UILabel label = go.GetComponent<UILabel>();
+				if (label != null && label.enabled && label.text.Length > 0 && go.GetComponent<MessageUI>() == null && go.transform.parent != null && go.transform.parent.GetComponent<MessageUI>() == null && go.transform.parent.GetComponent<ConfirmUI>() == null)
+					labels.Add("  " + Path(go) + ": " + label.text.Replace("\n", " / "));
+			}
+			if (labels.Count > 0)
+			{
+				sb.AppendLine("labels:");
+				foreach (string l in labels)
+					sb.AppendLine(l);
+			}
+
+			List<string> controls = new List<string>();
+			foreach (GameObject go in Controls())
+				controls.Add(ControlText(go));
+			if (controls.Count > 0)
+				sb.AppendLine("buttons: " + string.Join(", ", controls));
+			if (message != null)
+				sb.AppendLine("message: " + message.GetComponent<MessageUI>().Text + " [OK]");
+			if (confirm != null)
+				sb.AppendLine("confirm: " + confirm.GetComponent<ConfirmUI>().Text + " [Yes] [No]");
+			if (GUI.drawn.Count > 0)
+				sb.AppendLine("gui: " + string.Join(", ", GUI.drawn));
+
+			string world = World();
+			if (world != null)
+				sb.AppendLine(world);
+
+			List<string> music = new List<string>();
+			foreach (GameObject go in Host.sceneObjects)
+			{
+				AudioSource source = go.GetComponent<AudioSource>();
+				if (source != null && source.loop && source.isPlaying && source.clip != null)
+					music.Add(source.clip.name + " (volume " + source.audibleVolume.ToString("0.00", Inv) + ")");
+			}
+			sb.AppendLine("music: " + (music.Count > 0 ? string.Join(", ", music) : "none"));
+			return sb.ToString();
+		}
+
+		// The runner as the player sees it on the track.
+		static string World()
+		{
+			if (!GameDirector.ThereIsAnActiveInstance() || GameDirector.instance.mainCharacterController == null)
+				return null;
+			MainCharacterController c = GameDirector.instance.mainCharacterController;
+			MegaMovePlayer motor = GameDirector.instance.megaMovePlayer;
+			float[] lanes = WorldDirector.instance.lanesOffsets;
+			int lane = 0;
+			for (int i = 1; i < lanes.Length; i++)
+				if (Math.Abs(lanes[i] - motor.sideOffset) < Math.Abs(lanes[lane] - motor.sideOffset))
+					lane = i;
+			Vector3 p = c.transform.position;
+			string playing = string.Join("+", c.gfx.animation.playing);
+			Environment env = WorldDirector.instance.environments[WorldDirector.instance.currentEnvIndex];
+			return string.Format(Inv, "runner: {0} {1}, lane {2}, height {3:0.0}, speed {4:0.0}, at ({5:0.0}, {6:0.0}){7} in {8}{9}",
+				c.name, playing.Length > 0 ? playing : "still", lane, p.y - motor.terrainY, c.speed, p.x, p.z,
+				c.isAlive ? string.Empty : ", down", env.name, Time.timeScale == 1f ? string.Empty : ", time x" + Time.timeScale.ToString("0.##", Inv));
+		}
+	}
+}
