@@ -44,14 +44,12 @@ namespace Start
 			return null;
 		}
 
-		// The buttons, check boxes and sliders the player can reach: while a message or confirm box
-		// is up, only its own.
+		// The visible buttons, check boxes and sliders.
 		public static List<GameObject> Controls()
 		{
-			GameObject modal = Shown<MessageUI>() ?? Shown<ConfirmUI>();
 			List<GameObject> list = new List<GameObject>();
 			foreach (GameObject go in Host.sceneObjects)
-				if ((go.GetComponent<UIButtonMessage>() != null || go.GetComponent<UIToggle>() != null || go.GetComponent<UISlider>() != null) && Visible(go) && (modal == null || go.transform.IsChildOf(modal.transform)))
+				if ((go.GetComponent<UIButtonMessage>() != null || go.GetComponent<UIToggle>() != null || go.GetComponent<UISlider>() != null) && Visible(go))
 					list.Add(go);
 			return list;
 		}

@@ -531,8 +531,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal static bool HasMethod(Type type, string name) { return Methods(type, name).Length > 0; }
-
 		internal static void SendTrigger(GameObject go, Collider other)
 		{
 			if (go.destroyed || !go.lifecycleActive)

@@ -119,15 +119,6 @@ namespace UnityEngine
 			_localRotation = _localRotation * Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis);
 		}
 
-		// Host-facing: whether this is parent or the parent's descendant.
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; t != null; t = t._parent)
-				if (t == parent)
-					return true;
-			return false;
-		}
-
 		public int childCount { get { return _children.Count; } }
 		public int GetChildCount() { return _children.Count; }
 		public Transform GetChild(int index) { return _children[index]; }
