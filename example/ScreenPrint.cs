@@ -101,6 +101,15 @@ namespace Start
 				sb.AppendLine("message: " + message.GetComponent<MessageUI>().Text + " [OK]");
 			if (confirm != null)
 				sb.AppendLine("confirm: " + confirm.GetComponent<ConfirmUI>().Text + " [Yes] [No]");
+			List<string> images = new List<string>();
+			foreach (GameObject go in Host.sceneObjects)
+			{
+				UISprite sprite = go.GetComponent<UISprite>();
+				if (sprite != null && sprite.enabled && sprite.spriteName.Length > 0 && Visible(go))
+					images.Add(go.name + (sprite.fillAmount < 1f ? " " + sprite.spriteName + " " + Mathf.RoundToInt(sprite.fillAmount * 100f) + "%" : string.Empty));
+			}
+			if (images.Count > 0)
+				sb.AppendLine("images: " + string.Join(", ", images));
 			if (GUI.drawn.Count > 0)
 				sb.AppendLine("gui: " + string.Join(", ", GUI.drawn));
 
@@ -134,9 +143,14 @@ namespace Start
 			Vector3 p = c.transform.position;
 			string playing = string.Join("+", c.gfx.animation.playing);
 			Environment env = WorldDirector.instance.environments[WorldDirector.instance.currentEnvIndex];
-			return string.Format(Inv, "runner: {0} {1}, lane {2}, height {3:0.0}, speed {4:0.0}, at ({5:0.0}, {6:0.0}){7} in {8}{9}",
+			string track = string.Empty;
+			MegaShape spline = c.GetComponent<MegaShapeFollow>().Targets[0].shape;
+			Segment segment = spline != null && spline.transform.parent != null ? spline.transform.parent.GetComponent<Segment>() : null;
+			if (segment != null && c.isAlive && c.inputLocked == false)
+				track = string.Format(Inv, ", on {0} ({1:0} of {2:0} m){3}", segment.name, motor.distance, spline.length, segment.nextSegment != null ? ", next " + segment.nextSegment.name : string.Empty);
+			return string.Format(Inv, "runner: {0} {1}, lane {2}, height {3:0.0}, speed {4:0.0}, at ({5:0.0}, {6:0.0}){7} in {8}{9}{10}",
 				c.name, playing.Length > 0 ? playing : "still", lane, p.y - motor.terrainY, c.speed, p.x, p.z,
-				c.isAlive ? string.Empty : ", down", env.name, Time.timeScale == 1f ? string.Empty : ", time x" + Time.timeScale.ToString("0.##", Inv));
+				c.isAlive ? string.Empty : ", down", env.name, track, Time.timeScale == 1f ? string.Empty : ", time x" + Time.timeScale.ToString("0.##", Inv));
 		}
 	}
 }

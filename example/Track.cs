@@ -227,7 +227,7 @@ namespace Start
 			Trigger(seg, "holeTrigger", new Vector3(0f, -0.475f, 16.5f), new Vector3(8f, 1.05f, 21f), Layers.TerrainTrigger, water);
 			Trigger(seg, "lianaIn", new Vector3(0f, 10f, 4f), new Vector3(8f, 20f, 0.5f)).Add<LianaInTrigger>().lianaLane = 1;
 			Trigger(seg, "lianaOut", new Vector3(0f, 10f, 27.5f), new Vector3(8f, 20f, 0.5f));
-			GameObject vine = Build.Obj("liana", seg, 0f, 12f, 14f);
+			GameObject vine = Build.Obj("liana", seg, 0f, 12f, 10f);
 			vine.layer = Layers.TerrainTrigger;
 			Liana liana = vine.Add<Liana>();
 			liana.deadAngle = 40f;

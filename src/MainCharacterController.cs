@@ -288,7 +288,10 @@ public class MainCharacterController : MonoBehaviour
 								_mmPlayer.MoveForward (_cutsceneSpeed);
 						}
 						
+						float distanceBefore = _mmPlayer.distance;
 						_mmPlayer.DoUpdate (false, false);
+						currentDistance += _mmPlayer.distance - distanceBefore;
+						runTotalDistance += _mmPlayer.distance - distanceBefore;
 						
 						if (_changingLane) {
 								UpdateChangingLane ();

@@ -14,9 +14,9 @@ public class OptionsTab : Tab
 		soundSlider.sliderValue = GameData.instance.soundVolume;
 		sensSlider.sliderValue = GameData.instance.controlSensivity;
 
-		// Visible arrows are taken to mean the options were opened from a pause, which shows the
-		// extra buttons and tutorial toggle.
-		bool isFromPause = UIManager.instance.optionsUIState.arrows.activeSelf;
+		// Hidden arrows mean the options were opened from a pause (PauseUIState enters without
+		// them), which shows the extra buttons and tutorial toggle.
+		bool isFromPause = !UIManager.instance.optionsUIState.arrows.activeSelf;
 		
 		extraButtons.SetActive(isFromPause);
 		if (isFromPause)

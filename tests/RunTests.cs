@@ -1,0 +1,156 @@
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	// The run, from the main menu to the results screen (seeds pick tracks that suit each test).
+	public class RunTests
+	{
+		static Game Menu(int seed, int coins = 0, bool tutorialDone = true)
+		{
+			Game game = new Game();
+			if (tutorialDone)
+				game.Saved("tutorialDone", 2);
+			if (coins > 0)
+				game.Saved("coins", coins);
+			return game.Start(seed: seed).ToMenu();
+		}
+
+		// J2: Play and the comic start the run; the runner moves on along new segments, speeding up,
+		// and the HUD counts distance, score and fruits.
+		[Fact]
+		public void PlayRunsAlongTheTrackAndTheHudCountsUp()
+		{
+			Game game = Menu(16).Play();
+			game.Do("wait 1");
+			int distance = game.Number("Top/Distance"), score = game.Number("Top/Score");
+			Assert.Contains("on JungleHole", game.Runner);
+			game.Do("wait 0.3");
+			Assert.True(game.Number("Top/Distance") > distance + 4);
+			Assert.True(game.Number("Top/Score") > score);
+			Assert.True(game.Number("Top/Fruits") > 0);
+			Assert.Equal("x1.1", game.Label("Top/Multiplier"));
+			Assert.True(GameDirector.instance.mainCharacterController.speed > 20f);
+			Assert.False(WorldDirector.instance.startingSegment.gameObject.activeSelf);
+			game.NoErrors();
+		}
+
+		// J3: swipes change lane (never past the outer lanes), jump and slide; arrow keys steer too.
+		[Fact]
+		public void SwipesAndArrowKeysSteerTheRunner()
+		{
+			Game game = Menu(5).Play();
+			game.Do("wait 0.7");
+			Assert.Contains("lane 0", game.Do("swipe left"));
+			Assert.Contains("lane 0", game.Do("swipe left"));
+			game.Do("swipe right");
+			Assert.Contains("lane 2", game.Do("swipe right"));
+			Assert.Contains("lane 1", game.Do("key LeftArrow"));
+			Assert.Contains("Jump", game.Do("swipe up"));
+			Assert.Contains("Runner Slide", game.Do("swipe down"));
+			Assert.Equal(5, GameDirector.instance.mainCharacterController.currentLanesChanged);
+			game.NoErrors();
+		}
+
+		// J6: running into a hole ends the run; the results count up to the run's figures, the best
+		// badges light, the bests and totals are saved, and the shop hint shows once.
+		[Fact]
+		public void FallingEndsTheRunOnTheResultsWithTheBestsSaved()
+		{
+			Game game = Menu(16, coins: 1000).Play();
+			game.Do("wait 3");
+			Assert.Equal("Results", game.State);
+			Assert.Contains("Runner Fall", game.Runner);
+			Assert.Contains("enough fruits to buy", game.Screen);
+			game.Do("wait 2");
+			int distance = game.Number("Results/Distance");
+			Assert.InRange(distance, 40, 45);
+			Assert.Equal("1.2x", game.Label("Results/Multiplier"));
+			Assert.Equal(game.Number("Results/Score"), PlayerPrefs.GetInt("bestScore"));
+			Assert.InRange(PlayerPrefs.GetInt("bestDistance"), distance, distance + 1);
+			Assert.Equal(game.Number("Results/Fruits"), PlayerPrefs.GetInt("bestCoins"));
+			Assert.Equal(1000 + game.Number("Results/Fruits"), PlayerPrefs.GetInt("coins"));
+			Assert.Contains("BestScoreBadge", game.Screen);
+			game.NoErrors();
+		}
+
+		// J7: Continue pays the revive price and the run goes on; the next revive costs twice as much
+		// and without the fruits a message tells how many are missing; after the countdown nothing.
+		[Fact]
+		public void ContinuePaysTheRisingRevivePriceWhileTheCountdownRuns()
+		{
+			Game game = Menu(16, coins: 300).Play();
+			game.Do("wait 3");
+			int price = game.Number("Results/GetUp");
+			game.Do("tap Continue");
+			Assert.Equal(300 + game.Number("Top/Fruits") - price, PlayerPrefs.GetInt("coins"));
+			Assert.Equal("InGame", game.State);
+			game.Do("wait 2");
+			Assert.DoesNotContain("down", game.Runner);
+			game.Do("wait 7.5");
+			Assert.Equal("Results", game.State);
+			int second = game.Number("Results/GetUp");
+			Assert.True(second >= 2 * price);
+			game.Do("tap Continue");
+			Assert.Contains("You need " + (second - GameData.instance.coins) + " more fruits", game.Screen);
+			game.Do("tap OK");
+			game.Do("wait 5");
+			Assert.Contains("Continue (disabled)", game.Screen);
+			game.Do("tap Continue");
+			Assert.Equal("Results", game.State);
+			game.NoErrors();
+		}
+
+		// J9: pause stops the game; Resume counts down and goes on; options from the pause show the
+		// tutorial check box; going to the background pauses; Exit asks and saves the stats.
+		[Fact]
+		public void PauseResumesAfterItsCountdownAndExitSavesTheStats()
+		{
+			Game game = Menu(5).Play();
+			game.Do("wait 1");
+			int distance = game.Number("Top/Distance");
+			game.Do("tap Pause");
+			Assert.Equal("Pause", game.State);
+			game.Do("wait 2");
+			Assert.Equal(0f, Time.timeScale);
+			game.Do("tap Options");
+			Assert.Contains("Tutorial [ ]", game.Screen);
+			game.Do("tap Back");
+			game.Do("tap Resume");
+			Assert.Equal("3", game.Label("ResumeCountdown/Countdown"));
+			game.Do("wait 2");
+			Assert.Equal("1", game.Label("ResumeCountdown/Countdown"));
+			game.Do("wait 1.5");
+			Assert.Equal("InGame", game.State);
+			Assert.True(game.Number("Top/Distance") > distance);
+			game.Do("pause");
+			game.Do("resume");
+			Assert.Equal("Pause", game.State);
+			game.Do("tap Exit");
+			Assert.Contains("confirm: Leave this run", game.Screen);
+			game.Do("tap Yes");
+			Assert.Equal("MainMenu", game.State);
+			Assert.True(PlayerPrefs.GetFloat("totalDistance") > distance);
+			game.NoErrors();
+		}
+
+		// J10: the first run's tutorial freezes the game at its trigger and waits for the asked swipe,
+		// which the runner then makes; the tutorial is marked done.
+		[Fact]
+		public void TheFirstRunsTutorialWaitsForTheAskedSwipe()
+		{
+			Game game = Menu(1, tutorialDone: false).Play();
+			game.Do("wait 2");
+			Assert.Equal("Swipe up to jump", game.Label("Tutorial/Text"));
+			string frozen = game.Runner;
+			game.Do("swipe left");
+			Assert.Equal(frozen, game.Runner);
+			Assert.Contains("Jump", game.Do("swipe up"));
+			Assert.Null(game.Label("Tutorial/Text"));
+			game.Do("wait 1.5");
+			Assert.Equal("Swipe down to slide", game.Label("Tutorial/Text"));
+			Assert.Equal(1, GameData.instance.tutorialDone);
+			game.NoErrors();
+		}
+	}
+}
