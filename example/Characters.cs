@@ -78,7 +78,7 @@ namespace Start
 			controller.speedIncrement = 0.25f;
 			controller.jumpSpeed = 12f;
 			controller.fromJumpToCrouchSpeed = -10f;
-			controller.lianaAnchor = Build.Obj("lianaAnchor", c, 0f, 2.5f, 0f).transform;
+			controller.lianaAnchor = Build.Obj("lianaAnchor", c, 0f, 1f, 0f).transform;
 			controller.cameraTarget = Build.Obj("cameraTarget", c, 0f, 1.5f, 3f).transform;
 			controller.terrainTriggerLayer = Layers.Mask(Layers.TerrainTrigger);
 			controller.forkTriggerLayer = Layers.Mask(Layers.ForkTrigger);

@@ -128,7 +128,16 @@ namespace Start
 			return sb.ToString();
 		}
 
-		// The runner as the player sees it on the track.
+		static int Lane(float side, float[] lanes)
+		{
+			int lane = 0;
+			for (int i = 1; i < lanes.Length; i++)
+				if (Math.Abs(lanes[i] - side) < Math.Abs(lanes[lane] - side))
+					lane = i;
+			return lane;
+		}
+
+		// The runner as the player sees it on the track, and the pickups still ahead.
 		static string World()
 		{
 			if (!GameDirector.ThereIsAnActiveInstance() || GameDirector.instance.mainCharacterController == null)
@@ -148,6 +157,22 @@ namespace Start
 			Segment segment = spline != null && spline.transform.parent != null ? spline.transform.parent.GetComponent<Segment>() : null;
 			if (segment != null && c.isAlive && c.inputLocked == false)
 				track = string.Format(Inv, ", on {0} ({1:0} of {2:0} m){3}", segment.name, motor.distance, spline.length, segment.nextSegment != null ? ", next " + segment.nextSegment.name : string.Empty);
+			int fruits = 0;
+			List<string> powerUps = new List<string>();
+			foreach (GameObject go in Host.sceneObjects)
+			{
+				Coin pickup = go.GetComponent<Coin>();
+				if (pickup == null || !go.activeInHierarchy || pickup.gfx.Length == 0 || !pickup.gfx[0].gameObject.activeSelf)
+					continue;
+				Vector3 d = go.transform.position - p;
+				if (Vector3.Dot(d, c.transform.forward) < -2f)
+					continue;
+				if (pickup.type >= CoinTypes.PowerUpBurst)
+					powerUps.Add(pickup.type.ToString().Replace("PowerUp", string.Empty) + " in lane " + Lane(motor.sideOffset + Vector3.Dot(d, c.transform.right), lanes) + " " + d.magnitude.ToString("0", Inv) + " m ahead");
+				else
+					fruits++;
+			}
+			track += string.Format(Inv, "; {0} fruits ahead{1}", fruits, powerUps.Count > 0 ? ", power-ups: " + string.Join(", ", powerUps) : string.Empty);
 			return string.Format(Inv, "runner: {0} {1}, lane {2}, height {3:0.0}, speed {4:0.0}, at ({5:0.0}, {6:0.0}){7} in {8}{9}{10}",
 				c.name, playing.Length > 0 ? playing : "still", lane, p.y - motor.terrainY, c.speed, p.x, p.z,
 				c.isAlive ? string.Empty : ", down", env.name, track, Time.timeScale == 1f ? string.Empty : ", time x" + Time.timeScale.ToString("0.##", Inv));

@@ -90,7 +90,10 @@ namespace Start
 			env.maxEnvironmentSegments = 20;
 
 			List<string> straights = new List<string>();
-			straights.Add(Register(name, Straight(name + "Straight", ground, true)));
+			GameObject straight = Straight(name + "Straight", ground, true);
+			if (nameID == "jungle")
+				FallingTrees(straight);
+			straights.Add(Register(name, straight));
 			straights.Add(Register(name, Obstacles(name + "Log", ground, Log(0), Log(1), Log(2))));
 			straights.Add(Register(name, Obstacles(name + "Bar", ground, Bar(0), Bar(1), Bar(2))));
 			straights.Add(Register(name, Obstacles(name + "Wall", ground, Wall(1), Log(2))));
@@ -197,7 +200,7 @@ namespace Start
 		GameObject Tutorial(string name, PhysicMaterial ground, string tutorialID, params Action<GameObject>[] obstacles)
 		{
 			GameObject seg = Straight(name, ground, false);
-			Trigger(seg, "tutorialTrigger", new Vector3(0f, 2f, 8f), new Vector3(8f, 4f, 0.5f)).Add<TutorialTrigger>().tutorialID = tutorialID;
+			Trigger(seg, "tutorialTrigger", new Vector3(0f, 10f, 8f), new Vector3(8f, 20f, 0.5f)).Add<TutorialTrigger>().tutorialID = tutorialID;
 			foreach (Action<GameObject> o in obstacles)
 				o(seg);
 			return seg;
@@ -223,17 +226,35 @@ namespace Start
 			Spline(seg, "spline", Vector3.zero, new Vector3(0f, 0f, Length));
 			Point(seg, "nextSpawn", new Vector3(0f, 0f, Length), 0f);
 			Ground(seg, "terrain", 0f, 6f, ground);
-			Ground(seg, "terrainEnd", 27f, Length, ground);
-			Trigger(seg, "holeTrigger", new Vector3(0f, -0.475f, 16.5f), new Vector3(8f, 1.05f, 21f), Layers.TerrainTrigger, water);
+			Ground(seg, "terrainEnd", 24f, Length, ground);
+			Trigger(seg, "holeTrigger", new Vector3(0f, -0.475f, 15f), new Vector3(8f, 1.05f, 18f), Layers.TerrainTrigger, water);
 			Trigger(seg, "lianaIn", new Vector3(0f, 10f, 4f), new Vector3(8f, 20f, 0.5f)).Add<LianaInTrigger>().lianaLane = 1;
-			Trigger(seg, "lianaOut", new Vector3(0f, 10f, 27.5f), new Vector3(8f, 20f, 0.5f));
+			Trigger(seg, "lianaOut", new Vector3(0f, 10f, 24.5f), new Vector3(8f, 20f, 0.5f));
 			GameObject vine = Build.Obj("liana", seg, 0f, 12f, 10f);
 			vine.layer = Layers.TerrainTrigger;
 			Liana liana = vine.Add<Liana>();
-			liana.deadAngle = 40f;
+			liana.deadAngle = 45f;
 			liana.anchorPoint = Build.Obj("anchor", vine, 0f, 0f, 10f).transform;
-			Build.Box(vine, new Vector3(0f, 0f, 5.5f), new Vector3(6f, 2f, 11f), true, Layers.TerrainTrigger);
+			Build.Box(vine, new Vector3(0f, 0f, 5.75f), new Vector3(6f, 2f, 11.5f), true, Layers.TerrainTrigger);
 			return seg;
+		}
+
+		// Trees beside the track that fall one after the other once the runner passes the trigger.
+		static void FallingTrees(GameObject seg)
+		{
+			GameObject group = Build.Obj("FallingTrees", seg);
+			InteractiveSegmentPlayAnimation play = group.Add<InteractiveSegmentPlayAnimation>();
+			play.animationToPlay = "Fall";
+			play.minDelayBetweenAnimation = 0.2f;
+			play.maxDelayBetweenAnimation = 0.4f;
+			play.objectToPlayAnimation = new Animation[3];
+			for (int i = 0; i < 3; i++)
+			{
+				GameObject tree = Build.Obj("Tree" + (i + 1), group, 6f, 0f, 12f + i * 5f);
+				tree.Add<MeshRenderer>().sharedMaterial = new Material("Bark");
+				play.objectToPlayAnimation[i] = Build.Animated(tree, Build.Clip("Fall", 1f, WrapMode.ClampForever));
+			}
+			Trigger(group, "trigger", new Vector3(0f, 1f, 5f), new Vector3(8f, 2f, 0.5f), Layers.Default).Add<TriggerMessageBroadcaster>();
 		}
 
 		// A corner or fork: every lane has its branch spline (from the segment's start) and the next
@@ -263,10 +284,15 @@ namespace Start
 				Vector3 end = new Vector3(side * radius, 0f, turnAt + radius);
 				fork.splines[lane] = Spline(seg, "spline" + lane, points.ToArray());
 				fork.nextSpawnTargets[lane] = Point(seg, "nextSpawn" + lane, end, side * 90f);
+				// The turn is over two thirds into the arc, well before the branch ends.
 				if (lane == 0 || directions[lane - 1] != directions[lane])
-					Trigger(seg, "forkOut", new Vector3(side * (radius - 1f), 2f, turnAt + radius), new Vector3(1f, 6f, 10f), Layers.ForkTrigger);
+				{
+					float at = 60f * Mathf.Deg2Rad;
+					GameObject forkOut = Trigger(seg, "forkOut", new Vector3(side * (radius - radius * (float)Math.Cos(at)), 10f, turnAt + radius * (float)Math.Sin(at)), new Vector3(8f, 20f, 0.5f), Layers.ForkTrigger);
+					forkOut.transform.localRotation = Quaternion.Euler(0f, side * 60f, 0f);
+				}
 			}
-			Trigger(seg, "forkIn", new Vector3(0f, 2f, turnAt - 2f), new Vector3(8f, 4f, 0.5f), Layers.ForkTrigger);
+			Trigger(seg, "forkIn", new Vector3(0f, 10f, turnAt - 2f), new Vector3(8f, 20f, 0.5f), Layers.ForkTrigger);
 			Coins(seg, Pattern(Line(0, 2f, 8f)), Pattern(Line(2, 2f, 8f)));
 			return seg;
 		}
@@ -280,8 +306,8 @@ namespace Start
 			Point(seg, "nextSpawn", new Vector3(0f, 0f, 40f), 0f);
 			Ground(seg, "terrain", 0f, 40f, ground);
 			string way = fromBranches ? "branchesToTerrain" : "terrainToBranches";
-			Trigger(seg, way + "In", new Vector3(0f, 2f, 5f), new Vector3(8f, 4f, 0.5f));
-			Trigger(seg, "beginJump", new Vector3(0f, 2f, 15f), new Vector3(8f, 4f, 0.5f));
+			Trigger(seg, way + "In", new Vector3(0f, 10f, 5f), new Vector3(8f, 20f, 0.5f));
+			Trigger(seg, "beginJump", new Vector3(0f, 10f, 15f), new Vector3(8f, 20f, 0.5f));
 			Trigger(seg, way + "Out", new Vector3(0f, 30f, 30f), new Vector3(8f, 60f, 0.5f));
 			seg.GetComponent<Segment>().cameraDummy = Point(seg, "cameraDummy", new Vector3(0f, 4f, -6f), 0f);
 			return seg;

@@ -1529,6 +1529,9 @@ public class MainCharacterController : MonoBehaviour
 
 	public void CollectCoin (int value)
 	{
+		// The double-fruits power-up gives the fruit's value again, to the coins as well.
+		GameData.instance.coins += value * (_coinValueMultiplier - 1);
+		value *= _coinValueMultiplier;
 		_currentCoins += value;
 		_runTotalCoins += value;
 		if (_mainCharacterAchievement != null) {
