@@ -25,11 +25,8 @@ namespace Start
 		public static void Register(StartOptions options)
 		{
 			Application.dataPath = options.dataPath;
-			if (options.lowMemory)
-			{
-				SystemInfo.systemMemorySize = 512;
-				SystemInfo.graphicsMemorySize = 128;
-			}
+			SystemInfo.systemMemorySize = options.lowMemory ? 512 : 2048;
+			SystemInfo.graphicsMemorySize = options.lowMemory ? 128 : 512;
 			PaymentPlayStore.PlayStore.SetCatalogue(Store.Catalogue());
 			Host.RegisterScene("LoaderD", () =>
 			{

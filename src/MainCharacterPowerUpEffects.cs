@@ -50,6 +50,9 @@ public class MainCharacterPowerUpEffects : MonoBehaviour {
 	}
 
 	void Update() {
+		if(useCheatKeys) {
+			UpdateCheatKeys();
+		}
 		if(currentPowerUp != PowerUpTypes.None) {
 			_currentPowerUpTimer -= Time.deltaTime;
 			UpdatePowerUp();

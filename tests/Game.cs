@@ -19,6 +19,8 @@ namespace Tests
 		{
 			this.folder = folder ?? Path.Combine(Path.GetTempPath(), "runner-tests", Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(this.folder);
+			// The last test's world goes first, saving into its own file.
+			Host.Reset();
 			System.Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(this.folder, "prefs.txt"));
 			System.Environment.SetEnvironmentVariable("OBB_DIR", Path.Combine(this.folder, "obb"));
 			Host.Reset();
@@ -91,6 +93,15 @@ namespace Tests
 
 		public string State { get { return UIManager.instance.currentState.name; } }
 
+		// Runs until the results screen is up (the runner has fallen and the screens changed).
+		public Game UntilResults(float seconds = 30f)
+		{
+			for (float t = 0f; t < seconds && State != "Results"; t += 0.1f)
+				Host.Run(0.1f);
+			Assert.Equal("Results", State);
+			return this;
+		}
+
 		public Game ToMenu()
 		{
 			Host.Run(2f);
@@ -109,5 +120,71 @@ namespace Tests
 		public string Screen { get { return player.Screen(); } }
 
 		public void NoErrors() { Assert.Empty(Host.errors); }
+
+		int _steerWait;
+
+		// Runs that long playing as a careful player: jumps logs and holes, slides under bars, leaves
+		// walled lanes, takes the left branch at forks, swings on lianas, answers the tutorial and
+		// moves to the lane of a power-up ahead.
+		public void Autopilot(float seconds)
+		{
+			for (int frame = 0; frame < seconds * 30f; frame++)
+			{
+				KeyCode key = Decide();
+				if (key != KeyCode.B)
+					Input.QueueKey(key);
+				Host.Step();
+			}
+		}
+
+		KeyCode Decide()
+		{
+			GameObject tutorial = UIManager.instance.tutorialUI.gameObject;
+			if (tutorial.activeSelf)
+			{
+				string asked = UIManager.instance.tutorialUI.textLabel.text;
+				return asked.Contains("up") ? KeyCode.UpArrow : asked.Contains("down") ? KeyCode.DownArrow : asked.Contains("left") ? KeyCode.LeftArrow : KeyCode.RightArrow;
+			}
+			MainCharacterController c = GameDirector.instance.mainCharacterController;
+			MegaMovePlayer motor = GameDirector.instance.megaMovePlayer;
+			MegaShape spline = c.GetComponent<MegaShapeFollow>().Targets[0].shape;
+			if (UIManager.instance.currentState != UIManager.instance.inGameUIState || !c.isAlive || c.inputLocked || spline == null)
+				return KeyCode.B;
+			string segment = spline.transform.parent.name;
+			float d = motor.distance;
+			int lane = Mathf.RoundToInt(motor.sideOffset / 2f) + 1;
+			bool hanging = new System.Collections.Generic.List<string>(c.gfx.animation.playing).Contains("Hang");
+			if (--_steerWait > 0)
+				return KeyCode.B;
+			if ((segment.EndsWith("Log") || segment.EndsWith("Hole")) && d > 8.5f && d < 10f && motor.isGounded)
+				return KeyCode.UpArrow;
+			if (segment.EndsWith("Bar") && d > 8f && d < 10f && !c.crouching)
+				return KeyCode.DownArrow;
+			if (segment.EndsWith("Liana") && (d > 2f && d < 4f && motor.isGounded || hanging && d > 11.5f))
+				return KeyCode.UpArrow;
+			if ((segment.EndsWith("Wall") && d < 12f || segment.EndsWith("Fork") && d < 6f) && lane > 0)
+				return Steer(KeyCode.LeftArrow);
+			if (segment.EndsWith("Straight") || segment.EndsWith("AfterCorner") || segment.EndsWith("First"))
+			{
+				foreach (GameObject go in Host.sceneObjects)
+				{
+					Coin pickup = go.GetComponent<Coin>();
+					if (pickup == null || pickup.type < CoinTypes.PowerUpBurst || !go.activeInHierarchy || !pickup.gfx[0].gameObject.activeSelf)
+						continue;
+					Vector3 ahead = go.transform.position - c.transform.position;
+					float along = Vector3.Dot(ahead, c.transform.forward);
+					int target = Mathf.RoundToInt((motor.sideOffset + Vector3.Dot(ahead, c.transform.right)) / 2f) + 1;
+					if (along > 0f && along < 30f - d && target != lane)
+						return Steer(target < lane ? KeyCode.LeftArrow : KeyCode.RightArrow);
+				}
+			}
+			return KeyCode.B;
+		}
+
+		KeyCode Steer(KeyCode key)
+		{
+			_steerWait = 10;
+			return key;
+		}
 	}
 }
