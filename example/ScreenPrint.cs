@@ -77,24 +77,33 @@ namespace Start
 
 			List<string> labels = new List<string>();
 			GameObject message = Shown<MessageUI>(), confirm = Shown<ConfirmUI>();
+			UIFont font = null;
 			foreach (GameObject go in Host.sceneObjects)
 			{
 				if (!Visible(go))
 					continue;
 				UILabel label = go.GetComponent<UILabel>();
+				if (label != null && label.font != null && font == null)
+					font = label.font.resolved;
 				if (label != null && label.enabled && label.text.Length > 0 && go.GetComponent<MessageUI>() == null && go.transform.parent != null && go.transform.parent.GetComponent<MessageUI>() == null && go.transform.parent.GetComponent<ConfirmUI>() == null)
-					labels.Add("  " + Path(go) + ": " + label.text.Replace("\n", " / "));
+					labels.Add("  " + Path(go) + ": " + label.text.Replace("\n", " / ") + (label.alpha < 1f ? " (faded)" : string.Empty));
 			}
 			if (labels.Count > 0)
 			{
-				sb.AppendLine("labels:");
+				sb.AppendLine("labels" + (font != null ? " (in the " + font.name + " font)" : string.Empty) + ":");
 				foreach (string l in labels)
 					sb.AppendLine(l);
 			}
 
 			List<string> controls = new List<string>();
-			foreach (GameObject go in Controls())
-				controls.Add(ControlText(go));
+			List<GameObject> all = Controls();
+			foreach (GameObject go in all)
+			{
+				string text = ControlText(go);
+				if (all.FindAll(other => other.name == go.name).Count > 1 && go.transform.parent != null)
+					text = go.transform.parent.name + "/" + text;
+				controls.Add(text);
+			}
 			if (controls.Count > 0)
 				sb.AppendLine("buttons: " + string.Join(", ", controls));
 			if (message != null)
@@ -106,7 +115,7 @@ namespace Start
 			{
 				UISprite sprite = go.GetComponent<UISprite>();
 				if (sprite != null && sprite.enabled && sprite.spriteName.Length > 0 && Visible(go))
-					images.Add(go.name + (sprite.fillAmount < 1f ? " " + sprite.spriteName + " " + Mathf.RoundToInt(sprite.fillAmount * 100f) + "%" : string.Empty));
+					images.Add(go.name + "(" + sprite.spriteName + (sprite.fillAmount < 1f ? " " + Mathf.RoundToInt(sprite.fillAmount * 100f) + "%" : string.Empty) + ")");
 			}
 			if (images.Count > 0)
 				sb.AppendLine("images: " + string.Join(", ", images));
@@ -125,6 +134,16 @@ namespace Start
 					music.Add(source.clip.name + " (volume " + source.audibleVolume.ToString("0.00", Inv) + ")");
 			}
 			sb.AppendLine("music: " + (music.Count > 0 ? string.Join(", ", music) : "none"));
+			List<string> sounds = new List<string>();
+			foreach (GameObject go in Host.sceneObjects)
+			{
+				AudioSource source = go.GetComponent<AudioSource>();
+				if (source != null)
+					foreach (AudioClip clip in source.oneShotsPlaying)
+						sounds.Add(clip.name + " (volume " + source.audibleVolume.ToString("0.00", Inv) + ")");
+			}
+			if (sounds.Count > 0)
+				sb.AppendLine("sounds: " + string.Join(", ", sounds));
 			return sb.ToString();
 		}
 

@@ -79,11 +79,12 @@ public class GameData : MonoBehaviour {
 			{
 				_controlSensivity = value;
 				// Sensitivity in 0..1 maps linearly onto the swipe length between swipeMin and
-				// swipeMax: the default 0.375 gives 0.1 + 0.4*0.375 = 0.25. This runs only when
-				// the property is set; Load writes the field directly, so loaded sensitivity does
-				// not reach the swipe detectors here.
+				// swipeMax: the default 0.375 gives 0.1 + 0.4*0.375 = 0.25. The prefabs carry it to
+				// the characters made later; the character already made gets it here too.
 				for (int i = 0; i < _gd.characters.Length; i++)
 					_gd.characters[i].GetComponent<SwipeDetector>().swipeLength = swipeMin + (swipeMax - swipeMin) * _controlSensivity;
+				if (_gd.mainCharacter != null)
+					_gd.mainCharacter.GetComponent<SwipeDetector>().swipeLength = swipeMin + (swipeMax - swipeMin) * _controlSensivity;
 			}
 		}
 	}
@@ -308,9 +309,9 @@ public class GameData : MonoBehaviour {
 			soundVolume = 1.0f;
 		}
 		if(PlayerPrefs.HasKey("controlSensivity")) {
-			_controlSensivity = PlayerPrefs.GetFloat("controlSensivity");
+			controlSensivity = PlayerPrefs.GetFloat("controlSensivity");
 		} else {
-			_controlSensivity = 0.375f;
+			controlSensivity = 0.375f;
 		}
 		Jukebox.SetVolume(_musicVolume);
 

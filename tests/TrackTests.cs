@@ -17,8 +17,8 @@ namespace Tests
 		static string Icon(Game game)
 		{
 			string screen = game.Screen;
-			int at = screen.IndexOf("Fill icon_");
-			return at < 0 ? null : screen.Substring(at + 5, screen.IndexOf(' ', at + 5) - at - 5);
+			int at = screen.IndexOf("Fill(icon_");
+			return at < 0 ? null : screen.Substring(at + 5, screen.IndexOfAny(new[] { ' ', ')' }, at + 5) - at - 5);
 		}
 
 		// J4: the runner picks up fruits, which count for the run and the coins, and a power-up that

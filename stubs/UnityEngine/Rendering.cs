@@ -169,8 +169,18 @@ namespace UnityEngine
 		public bool ignoreListenerVolume { get { return m_IgnoreListenerVolume; } set { m_IgnoreListenerVolume = value; } }
 		public float pitch { get { return m_Pitch; } set { m_Pitch = value; } }
 
-		// Host-facing: the last clip played once, for the screen print.
-		public AudioClip lastOneShot { get; private set; }
+		readonly System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<AudioClip, float>> _oneShots = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<AudioClip, float>>();
+
+		// Host-facing: the clips played once that are still sounding.
+		public System.Collections.Generic.IEnumerable<AudioClip> oneShotsPlaying
+		{
+			get
+			{
+				_oneShots.RemoveAll(s => s.Value <= Time.realtimeSinceStartup);
+				foreach (System.Collections.Generic.KeyValuePair<AudioClip, float> s in _oneShots)
+					yield return s.Key;
+			}
+		}
 
 		public bool isPlaying
 		{
@@ -195,8 +205,9 @@ namespace UnityEngine
 		{
 			if (clip == null)
 				return;
-			lastOneShot = clip;
-			_oneShotEnds = Math.Max(_oneShotEnds, Time.realtimeSinceStartup + clip.length / Math.Max(0.01f, Math.Abs(m_Pitch)));
+			float ends = Time.realtimeSinceStartup + clip.length / Math.Max(0.01f, Math.Abs(m_Pitch));
+			_oneShots.Add(new System.Collections.Generic.KeyValuePair<AudioClip, float>(clip, ends));
+			_oneShotEnds = Math.Max(_oneShotEnds, ends);
 		}
 
 		// The loudness the player hears, after the listener's volume unless the source ignores it.
