@@ -401,9 +401,11 @@ namespace Start
 			s.uiLeaderboardItemPrefab = row;
 			GameObject next = Build.Prefab("NextPage");
 			next.Add<UIButtonMessage>().functionName = "NextButtonPressed";
+			Label(next, "Caption", "Next");
 			s.uiLeaderboardNextItemPrefab = next;
 			GameObject prev = Build.Prefab("PreviousPage");
 			prev.Add<UIButtonMessage>().functionName = "PrevButtonPressed";
+			Label(prev, "Caption", "Previous");
 			s.uiLeaderboardPrevItemPrefab = prev;
 			Toggle(go, "Daily", go, "OnDailyButtonPressed", 1);
 			Toggle(go, "Weekly", go, "OnWeeklyButtonPressed", 1);

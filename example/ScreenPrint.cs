@@ -86,7 +86,7 @@ namespace Start
 				if (label != null && label.font != null && font == null)
 					font = label.font.resolved;
 				if (label != null && label.enabled && label.text.Length > 0 && go.GetComponent<MessageUI>() == null && go.transform.parent != null && go.transform.parent.GetComponent<MessageUI>() == null && go.transform.parent.GetComponent<ConfirmUI>() == null)
-					labels.Add("  " + Path(go) + ": " + label.text.Replace("\n", " / ") + (label.alpha < 1f ? " (faded)" : string.Empty));
+					labels.Add("  " + Path(go) + ": " + label.text.Replace("\n", " / ") + (label.alpha < 1f ? " (faded)" : string.Empty) + (label.color == Color.green ? " (green)" : string.Empty));
 			}
 			if (labels.Count > 0)
 			{

@@ -154,20 +154,13 @@ public static class PlayGameServices
 			return;
 		}
 		DateTime now = DateTime.Now;
-		long best = -1;
-		foreach (Entry e in _scores)
-		{
-			if (e.board != leaderboardId)
-				continue;
-			if (timeScope == GPGLeaderboardTimeScope.Today && e.date.Date != now.Date)
-				continue;
-			if (timeScope == GPGLeaderboardTimeScope.Week && (now - e.date).TotalDays >= 7)
-				continue;
-			best = Math.Max(best, e.value);
-		}
+		List<Entry> kept = _scores.FindAll(e => e.board == leaderboardId
+			&& (timeScope != GPGLeaderboardTimeScope.Today || e.date.Date == now.Date)
+			&& (timeScope != GPGLeaderboardTimeScope.Week || (now - e.date).TotalDays < 7));
+		kept.Sort((a, b) => b.value.CompareTo(a.value));
 		List<GPGScore> list = new List<GPGScore>();
-		if (best >= 0)
-			list.Add(new GPGScore { leaderboardId = leaderboardId, playerId = PlayerId, displayName = PlayerName, value = best, rank = 1 });
+		for (int i = 0; i < kept.Count; i++)
+			list.Add(new GPGScore { leaderboardId = leaderboardId, playerId = PlayerId, displayName = PlayerName, value = kept[i].value, rank = i + 1 });
 		Host.Schedule(AnswerDelay, () => GPGManager.ScoresLoaded(list));
 	}
 
