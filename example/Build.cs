@@ -87,7 +87,5 @@ namespace Start
 			go.layer = layer;
 			return box;
 		}
-
-		public static T[] Arr<T>(params T[] items) { return items; }
 	}
 }

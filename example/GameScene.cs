@@ -29,7 +29,7 @@ namespace Start
 
 			GameObjectPool pool = Start.Build.Obj("GameObjectPool").Add<GameObjectPool>();
 
-			Interface ui = new Interface(sounds);
+			Interface ui = new Interface();
 
 			GameObject managers = Start.Build.Obj("Managers");
 			managers.Add<VersionNumber>().versionNumberString = "1.0";
@@ -139,7 +139,6 @@ namespace Start
 			Transform parent = Start.Build.Obj("Upgrades", gameData).transform;
 			NewFruitsUpgrade newFruits = Upgrade<NewFruitsUpgrade>(parent, "newfruits");
 			newFruits.probabilities = new NewFruitsUpgrade.Prob[6];
-			FruitsDistancesUpgrade distances = null;
 			for (int level = 0; level <= 5; level++)
 				newFruits.probabilities[level] = new NewFruitsUpgrade.Prob { probability = new[] { 10f + level * 2f, 5f + level * 2f, 3f + level, 1f + level, level * 0.5f } };
 			ShieldDurationUpgrade shield = Upgrade<ShieldDurationUpgrade>(parent, "shield");
@@ -158,7 +157,7 @@ namespace Start
 			extraLife.discountsPercentage = new[] { 0f, 10f, 20f, 30f, 40f, 50f };
 			RollingStartDiscountUpgrade rollingDiscount = Upgrade<RollingStartDiscountUpgrade>(parent, "rollingdiscount");
 			rollingDiscount.discountsPercentage = new[] { 0f, 10f, 20f, 30f, 40f, 50f };
-			distances = Upgrade<FruitsDistancesUpgrade>(parent, "fruitdistances");
+			FruitsDistancesUpgrade distances = Upgrade<FruitsDistancesUpgrade>(parent, "fruitdistances");
 			distances.probabilities = new FruitsDistancesUpgrade.Dist[6];
 			for (int level = 0; level <= 5; level++)
 				distances.probabilities[level] = new FruitsDistancesUpgrade.Dist { distance = new[] { 0f, 200f - level * 30f, 500f - level * 70f, 1000f - level * 150f, 2000f - level * 300f } };

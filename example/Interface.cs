@@ -14,7 +14,7 @@ namespace Start
 		public readonly UIFont defaultFont, glowFont, headersFont;
 		public readonly List<FontForLanguage> fonts = new List<FontForLanguage>();
 
-		public Interface(Sounds sounds)
+		public Interface()
 		{
 			defaultFont = Font("DefaultFont");
 			glowFont = Font("GlowFont");

@@ -81,10 +81,11 @@ public class GameData : MonoBehaviour {
 				// Sensitivity in 0..1 maps linearly onto the swipe length between swipeMin and
 				// swipeMax: the default 0.375 gives 0.1 + 0.4*0.375 = 0.25. The prefabs carry it to
 				// the characters made later; the character already made gets it here too.
+				float swipeLength = swipeMin + (swipeMax - swipeMin) * _controlSensivity;
 				for (int i = 0; i < _gd.characters.Length; i++)
-					_gd.characters[i].GetComponent<SwipeDetector>().swipeLength = swipeMin + (swipeMax - swipeMin) * _controlSensivity;
+					_gd.characters[i].GetComponent<SwipeDetector>().swipeLength = swipeLength;
 				if (_gd.mainCharacter != null)
-					_gd.mainCharacter.GetComponent<SwipeDetector>().swipeLength = swipeMin + (swipeMax - swipeMin) * _controlSensivity;
+					_gd.mainCharacter.GetComponent<SwipeDetector>().swipeLength = swipeLength;
 			}
 		}
 	}

@@ -122,12 +122,6 @@ namespace UnityEngine
 
 		public IEnumerator GetEnumerator() { return new List<AnimationState>(States.Values).GetEnumerator(); }
 
-		internal bool IsPlaying(string name)
-		{
-			AnimationState s = this[name];
-			return s != null && s.enabled;
-		}
-
 		// The names of the clips that play, for the screen print.
 		public IEnumerable<string> playing
 		{

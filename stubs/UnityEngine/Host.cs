@@ -716,7 +716,6 @@ namespace UnityEngine
 				if (op != null)
 					op.done = true;
 			}
-			Input.EndFrame();
 		}
 
 		public static void Run(float seconds)
@@ -731,16 +730,12 @@ namespace UnityEngine
 		{
 			if (_paused == paused)
 				return;
-			if (!paused)
-				_paused = false;
+			_paused = paused;
 			foreach (MonoBehaviour mb in _behaviours.ToArray())
 				if (Running(mb))
 					Invoke(mb, "OnApplicationPause", paused, true);
 			if (paused)
-			{
-				_paused = true;
 				PlayerPrefs.Save();
-			}
 		}
 
 		public static bool paused { get { return _paused; } }

@@ -64,8 +64,6 @@ namespace UnityEngine
 				_keys.Add(_keyQueue.Dequeue());
 		}
 
-		internal static void EndFrame() { }
-
 		// Host-facing: a finger put down at from, moved by delta in the next frame, lifted in the
 		// frame after.
 		public static void QueueSwipe(Vector2 from, Vector2 delta)
@@ -78,8 +76,6 @@ namespace UnityEngine
 
 		// Host-facing: a key held down for one frame.
 		public static void QueueKey(KeyCode key) { _keyQueue.Enqueue(key); }
-
-		public static bool pendingInput { get { return _touchFrames.Count > 0 || _keyQueue.Count > 0; } }
 
 		public static Touch[] touches { get { return (Touch[])_touches.Clone(); } }
 		public static int touchCount { get { return _touches.Length; } }
