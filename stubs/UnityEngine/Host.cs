@@ -22,7 +22,6 @@ namespace UnityEngine
 		static readonly List<string> _errors = new List<string>();
 		static bool _loading;
 		static int _cloneDepth;
-		static int _behaviourOrder;
 		static int _pendingLevel = -1;
 		static AsyncOperation _pendingOperation;
 		static float _fixedAccumulator;
@@ -94,8 +93,6 @@ namespace UnityEngine
 			PlayerPrefs.Reload();
 			Physics.Reset();
 		}
-
-		internal static int NextBehaviourOrder() { return ++_behaviourOrder; }
 
 		internal static void LogError(string message) { _errors.Add(message); }
 

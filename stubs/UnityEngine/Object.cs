@@ -66,7 +66,6 @@ namespace UnityEngine
 		internal bool lifecycleActive;
 		internal bool isAsset;
 		internal bool keepOnLoad;
-		internal readonly int creationOrder;
 		readonly Transform _transform;
 		string _tag = "Untagged";
 
@@ -75,7 +74,6 @@ namespace UnityEngine
 		public GameObject(string name)
 		{
 			this.name = name;
-			creationOrder = instanceId;
 			_transform = new Transform();
 			_transform.Attach(this);
 			components.Add(_transform);
@@ -209,7 +207,6 @@ namespace UnityEngine
 		internal bool awoken;
 		internal bool enableCalled;
 		internal bool started;
-		internal readonly int order = Host.NextBehaviourOrder();
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
 	}
