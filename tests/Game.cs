@@ -42,6 +42,16 @@ namespace Tests
 			return this;
 		}
 
+		// Started from the game scene, with progress saved before (the tutorial done unless said),
+		// and at the main menu.
+		public static Game AtMenu(int seed = 1, bool cheats = false, params string[] saved)
+		{
+			Game game = new Game().Saved("tutorialDone", 2);
+			for (int i = 0; i + 1 < saved.Length; i += 2)
+				game.Saved(saved[i], int.Parse(saved[i + 1]));
+			return game.Start(seed: seed, cheats: cheats).ToMenu();
+		}
+
 		// From the main menu through the start comic into the run.
 		public Game Play()
 		{

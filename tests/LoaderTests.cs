@@ -31,7 +31,7 @@ namespace Tests
 		[Fact]
 		public void AdsAndAnalyticsAreAskedForWhereTheGameDoes()
 		{
-			Game game = new Game().Saved("tutorialDone", 2).Start(seed: 16).ToMenu();
+			Game game = Game.AtMenu(16);
 			game.Do("tap MoreApps");
 			game.Play().UntilResults();
 			game.Do("tap No");
@@ -46,7 +46,7 @@ namespace Tests
 		[Fact]
 		public void SavedProgressComesBack()
 		{
-			Game game = new Game().Saved("tutorialDone", 2).Saved("coins", 1000).Start(seed: 16).ToMenu();
+			Game game = Game.AtMenu(16, false, "coins", "1000");
 			game.Play().UntilResults();
 			game.Do("wait 2");
 			int fruits = 1000 + game.Number("Results/Fruits"), best = game.Number("Results/Score");
@@ -130,7 +130,7 @@ namespace Tests
 			}
 			Assert.Contains("gfx ram: 512, sys ram: 2048", log.ToString());
 
-			game = new Game().Saved("tutorialDone", 2).Start(seed: 5, cheats: true).ToMenu().Play();
+			game = Game.AtMenu(5, true).Play();
 			game.Do("key B");
 			Assert.Contains("icon_magnet_dark", game.Screen);
 			game.Do("key H");

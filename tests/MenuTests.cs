@@ -6,13 +6,7 @@ namespace Tests
 	// The menus: options, shop, selection, achievements, stats, language and sound.
 	public class MenuTests
 	{
-		static Game Menu(params string[] saved)
-		{
-			Game game = new Game().Saved("tutorialDone", 2);
-			for (int i = 0; i + 1 < saved.Length; i += 2)
-				game.Saved(saved[i], int.Parse(saved[i + 1]));
-			return game.Start(seed: 5).ToMenu();
-		}
+		static Game Menu(params string[] saved) { return Game.AtMenu(5, false, saved); }
 
 		// J12: the sliders change music, sound and swipe sensitivity at once, and a restart finds
 		// them; the arrows switch tabs; Credits and Back return where they came from.
@@ -133,7 +127,7 @@ namespace Tests
 		[Fact]
 		public void AchievementsRaiseTheMultiplierAndTheScreensListThemAndTheStats()
 		{
-			Game game = new Game().Saved("tutorialDone", 2).Start(seed: 16).ToMenu().Play().UntilResults();
+			Game game = Game.AtMenu(16).Play().UntilResults();
 			Assert.Equal("1.2x", game.Label("Results/Multiplier"));
 			game.Do("wait 2");
 			int fruits = game.Number("Results/Fruits"), distance = game.Number("Results/Distance");

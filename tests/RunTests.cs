@@ -6,22 +6,12 @@ namespace Tests
 	// The run, from the main menu to the results screen (seeds pick tracks that suit each test).
 	public class RunTests
 	{
-		static Game Menu(int seed, int coins = 0, bool tutorialDone = true)
-		{
-			Game game = new Game();
-			if (tutorialDone)
-				game.Saved("tutorialDone", 2);
-			if (coins > 0)
-				game.Saved("coins", coins);
-			return game.Start(seed: seed).ToMenu();
-		}
-
 		// J2: Play and the comic start the run; the runner moves on along new segments, speeding up,
 		// and the HUD counts distance, score and fruits.
 		[Fact]
 		public void PlayRunsAlongTheTrackAndTheHudCountsUp()
 		{
-			Game game = Menu(16).Play();
+			Game game = Game.AtMenu(16).Play();
 			game.Do("wait 1");
 			int distance = game.Number("Top/Distance"), score = game.Number("Top/Score");
 			Assert.Contains("on JungleHole", game.Runner);
@@ -39,7 +29,7 @@ namespace Tests
 		[Fact]
 		public void SwipesAndArrowKeysSteerTheRunner()
 		{
-			Game game = Menu(5).Play();
+			Game game = Game.AtMenu(5).Play();
 			game.Do("wait 0.7");
 			Assert.Contains("lane 0", game.Do("swipe left"));
 			Assert.Contains("lane 0", game.Do("swipe left"));
@@ -57,7 +47,7 @@ namespace Tests
 		[Fact]
 		public void FallingEndsTheRunOnTheResultsWithTheBestsSaved()
 		{
-			Game game = Menu(16, coins: 1000).Play();
+			Game game = Game.AtMenu(16, false, "coins", "1000").Play();
 			game.Do("wait 3");
 			Assert.Equal("Results", game.State);
 			Assert.Contains("Runner Fall", game.Runner);
@@ -79,7 +69,7 @@ namespace Tests
 		[Fact]
 		public void ContinuePaysTheRisingRevivePriceWhileTheCountdownRuns()
 		{
-			Game game = Menu(16, coins: 300).Play();
+			Game game = Game.AtMenu(16, false, "coins", "300").Play();
 			game.Do("wait 3");
 			int price = game.Number("Results/GetUp");
 			game.Do("tap Continue");
@@ -106,7 +96,7 @@ namespace Tests
 		[Fact]
 		public void PauseResumesAfterItsCountdownAndExitSavesTheStats()
 		{
-			Game game = Menu(5).Play();
+			Game game = Game.AtMenu(5).Play();
 			game.Do("wait 1");
 			int distance = game.Number("Top/Distance");
 			game.Do("tap Pause");
@@ -139,7 +129,7 @@ namespace Tests
 		[Fact]
 		public void TheFirstRunsTutorialWaitsForTheAskedSwipe()
 		{
-			Game game = Menu(1, tutorialDone: false).Play();
+			Game game = Game.AtMenu(1, false, "tutorialDone", "0").Play();
 			game.Do("wait 2");
 			Assert.Equal("Swipe up to jump", game.Label("Tutorial/Text"));
 			string frozen = game.Runner;

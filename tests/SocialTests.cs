@@ -8,7 +8,7 @@ namespace Tests
 	{
 		static Game SocialTab(int seed = 1)
 		{
-			Game game = new Game().Saved("tutorialDone", 2).Start(seed: seed).ToMenu();
+			Game game = Game.AtMenu(seed);
 			game.Do("tap Options");
 			game.Do("tap NextTab");
 			return game;

@@ -9,7 +9,7 @@ namespace Tests
 	{
 		static Game Shop()
 		{
-			Game game = new Game().Saved("tutorialDone", 2).Saved("coins", 100).Start().ToMenu();
+			Game game = Game.AtMenu(1, false, "coins", "100");
 			game.Do("tap Options");
 			game.Do("tap NextTab");
 			game.Do("tap NextTab");
@@ -70,7 +70,7 @@ namespace Tests
 
 		static Game Locked()
 		{
-			Game game = new Game().Saved("tutorialDone", 2).Start().ToMenu();
+			Game game = Game.AtMenu();
 			GameUnlocker.instance.ReLockEverything();
 			game.Do("tap EnvNext");
 			Assert.Contains("EnvironmentLocked(lock)", game.Screen);

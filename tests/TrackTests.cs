@@ -6,14 +6,6 @@ namespace Tests
 	// Pick-ups, bonuses, the track's features and what comes after a run.
 	public class TrackTests
 	{
-		static Game Menu(int seed, bool cheats = false, params string[] saved)
-		{
-			Game game = new Game().Saved("tutorialDone", 2);
-			for (int i = 0; i + 1 < saved.Length; i += 2)
-				game.Saved(saved[i], int.Parse(saved[i + 1]));
-			return game.Start(seed: seed, cheats: cheats).ToMenu();
-		}
-
 		static string Icon(Game game)
 		{
 			string screen = game.Screen;
@@ -26,7 +18,7 @@ namespace Tests
 		[Fact]
 		public void PowerUpsPickedUpOnTheTrackActForTheirUpgradedTime()
 		{
-			Game game = Menu(1, false, "Upgr6", "5", "Upgr3", "2").Play();
+			Game game = Game.AtMenu(1, false, "Upgr6", "5", "Upgr3", "2").Play();
 			int frames = 0;
 			while (Icon(game) == null && frames++ < 300)
 				game.Autopilot(1f / 30f);
@@ -51,18 +43,18 @@ namespace Tests
 		[Fact]
 		public void DoubleFruitsCountTwiceAndTheMagnetPullsFruitsFromOtherLanes()
 		{
-			int plain = FruitsOf(Menu(16, true), 1.2f);
+			int plain = FruitsOf(Game.AtMenu(16, true), 1.2f);
 			Assert.True(plain > 0);
-			Assert.Equal(2 * plain, FruitsOf(Menu(16, true), 1.2f, "N"));
-			int lane = FruitsOf(Menu(5, true), 3f);
-			Assert.True(FruitsOf(Menu(5, true), 3f, "B") > lane);
+			Assert.Equal(2 * plain, FruitsOf(Game.AtMenu(16, true), 1.2f, "N"));
+			int lane = FruitsOf(Game.AtMenu(5, true), 3f);
+			Assert.True(FruitsOf(Game.AtMenu(5, true), 3f, "B") > lane);
 		}
 
 		// A shield takes the hit of an obstacle, which otherwise ends the run.
 		[Fact]
 		public void TheShieldAbsorbsAnObstaclesHit()
 		{
-			Game game = Menu(2, true).Play();
+			Game game = Game.AtMenu(2, true).Play();
 			game.Do("key V");
 			game.Do("wait 2");
 			Assert.DoesNotContain("down", game.Runner);
@@ -73,10 +65,10 @@ namespace Tests
 		[Fact]
 		public void PowerUpsComeAtTheUpgradedRate()
 		{
-			Game slow = Menu(3).Play();
+			Game slow = Game.AtMenu(3).Play();
 			slow.Autopilot(15f);
 			Assert.DoesNotContain("power-ups:", slow.Runner);
-			Game fast = Menu(3, false, "Upgr6", "5").Play();
+			Game fast = Game.AtMenu(3, false, "Upgr6", "5").Play();
 			fast.Autopilot(6f);
 			Assert.Contains("power-ups:", fast.Runner);
 		}
@@ -86,7 +78,7 @@ namespace Tests
 		[Fact]
 		public void OwnedBonusesActAndAreUsedUp()
 		{
-			Game game = Menu(5, false, "Bonus0", "2", "Bonus2", "1", "Bonus3", "1").Play();
+			Game game = Game.AtMenu(5, false, "Bonus0", "2", "Bonus2", "1", "Bonus3", "1").Play();
 			game.Do("wait 0.6");
 			Assert.Contains("speed 60.0", game.Runner);
 			Assert.Contains("icon_rollingstart_dark", game.Screen);
@@ -114,7 +106,7 @@ namespace Tests
 		[Fact]
 		public void AnExtraLifeRevivesOnce()
 		{
-			Game game = Menu(16, false, "Bonus1", "1").Play();
+			Game game = Game.AtMenu(16, false, "Bonus1", "1").Play();
 			game.Do("wait 3");
 			Assert.Equal("InGame", game.State);
 			Assert.Contains("icon_extralife_dark", game.Screen);
@@ -128,7 +120,7 @@ namespace Tests
 		[Fact]
 		public void TheEndComicLeadsToReplayHomeOrFollow()
 		{
-			Game game = Menu(16).Play().UntilResults();
+			Game game = Game.AtMenu(16).Play().UntilResults();
 			game.Do("tap No");
 			Assert.Equal("Comic", game.State);
 			Assert.Contains("buttons: Follow, Home, Replay", game.Screen);
@@ -153,7 +145,7 @@ namespace Tests
 		[Fact]
 		public void LianasForksAndTheChangeOfEnvironment()
 		{
-			Game game = Menu(5);
+			Game game = Game.AtMenu(5);
 			game.Do("tap EnvNext");
 			Assert.Equal("Branches", game.Label("Panel/Environment"));
 			game.Play();
@@ -162,7 +154,7 @@ namespace Tests
 			Assert.DoesNotContain("down", game.Runner);
 			game.NoErrors();
 
-			game = Menu(5).Play();
+			game = Game.AtMenu(5).Play();
 			bool hung = false;
 			while (!game.Runner.Contains("on JungleFork (1"))
 			{
@@ -180,7 +172,7 @@ namespace Tests
 		[Fact]
 		public void TheBlockedBranchOfAForkKills()
 		{
-			Game game = Menu(5).Play();
+			Game game = Game.AtMenu(5).Play();
 			while (!game.Runner.Contains("on JungleFork"))
 				game.Autopilot(1f / 30f);
 			Assert.Contains("lane 1", game.Runner);
