@@ -6,7 +6,6 @@ using UnityEngine;
 /// below with raycastMask. DoUpdate places the transform. The spline followed is the target of the
 /// MegaShapeFollow on the same object, which GameDirector points at each run's starting segment.
 /// </summary>
-[AddComponentMenu("Norreno Studios/Actors/Mega Move Player")]
 [RequireComponent(typeof(MegaShapeFollow))]
 public class MegaMovePlayer : MonoBehaviour
 {
