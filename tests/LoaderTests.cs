@@ -41,8 +41,8 @@ namespace Tests
 			Assert.Equal(new[] { "Taptorun", "Endpressed", "Optionspressed" }, Apsalar.sent);
 		}
 
-		// J24: fruits, bests, totals, upgrades, bonuses, settings, achievements and the chosen
-		// character and environment come back on the next start.
+		// J24: fruits, bests, totals, upgrades, bonuses, achievements and the chosen
+		// character and environment come back on the next start (the settings: J12).
 		[Fact]
 		public void SavedProgressComesBack()
 		{
@@ -55,7 +55,6 @@ namespace Tests
 			game.Do("tap CharNext");
 			game.Do("tap EnvNext");
 			game.Do("tap Options");
-			game.Do("set Music 0.7");
 			game.Do("tap NextTab");
 			game.Do("tap GooglePlay");
 			game.Do("tap NextTab");
@@ -68,7 +67,6 @@ namespace Tests
 			Assert.Equal("Climber", game.Label("Panel/Character"));
 			Assert.Equal("Branches", game.Label("Panel/Environment"));
 			game.Do("tap Options");
-			Assert.Contains("Music =0.70", game.Screen);
 			game.Do("tap NextTab");
 			game.Do("tap Stats");
 			Assert.Equal(best, game.Number("Stats/BestScore"));

@@ -154,10 +154,10 @@ namespace Tests
 		[Fact]
 		public void TheDevicesLanguagePicksNumbersFontsAndTexts()
 		{
-			string lang = System.Environment.GetEnvironmentVariable("LANG");
+			string lang = System.Environment.GetEnvironmentVariable("LC_ALL");
 			try
 			{
-				System.Environment.SetEnvironmentVariable("LANG", "de_DE.UTF-8");
+				System.Environment.SetEnvironmentVariable("LC_ALL", "de_DE.UTF-8");
 				Game game = Menu("coins", "1200");
 				game.Do("tap Options");
 				game.Do("tap NextTab");
@@ -165,13 +165,13 @@ namespace Tests
 				Assert.Equal("1.200", game.Label("FruitWidget/Count"));
 				Assert.Contains("labels (in the Latin font)", game.Screen);
 				Assert.Equal("The magnet lasts 5 s", game.Label("00003/Description"));
-				System.Environment.SetEnvironmentVariable("LANG", "ru_RU.UTF-8");
+				System.Environment.SetEnvironmentVariable("LC_ALL", "ru_RU.UTF-8");
 				game = Menu("coins", "1200");
 				Assert.Contains("labels (in the Cyrillic font)", game.Screen);
 			}
 			finally
 			{
-				System.Environment.SetEnvironmentVariable("LANG", lang);
+				System.Environment.SetEnvironmentVariable("LC_ALL", lang);
 			}
 		}
 

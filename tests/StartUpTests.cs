@@ -7,10 +7,9 @@ namespace Tests
 	public class StartUpTests
 	{
 		// J1: the expansion-file loader fetches the missing file, loads the game scene, the splash
-		// gives way to the main menu with its version and music; a second start finds the first's
-		// saved settings.
+		// gives way to the main menu with its version and music; a second start finds the file.
 		[Fact]
-		public void LoaderFetchesTheExpansionFileThenTheMenuShowsAndASecondStartFindsTheSavedVolume()
+		public void LoaderFetchesTheExpansionFileThenTheMenuShowsAndASecondStartFindsIt()
 		{
 			Game game = new Game().Start("LoaderD");
 			Assert.Equal("LoaderD", Host.loadedLevelName);
@@ -26,15 +25,11 @@ namespace Tests
 			Assert.Contains("MenuMusic (volume 1.00)", screen);
 			Assert.Contains("interstitial: Startup", ChartboostSDK.Chartboost.asked);
 
-			game.Do("tap Options");
-			game.Do("set Music 0.3");
-			game.Do("tap Back");
 			game.Do("quit");
 
 			game.Start("LoaderD");
-			Host.Run(3f);
+			Host.Run(1.5f);
 			Assert.Equal("GameScene", Host.loadedLevelName);
-			Assert.Contains("MenuMusic (volume 0.30)", game.Screen);
 			game.NoErrors();
 		}
 	}

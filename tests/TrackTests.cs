@@ -31,9 +31,11 @@ namespace Tests
 			game.NoErrors();
 		}
 
-		static int FruitsOf(Game game, float seconds, string cheat = null)
+		static int FruitsOf(Game game, float seconds, string cheat = null, bool magnet = false)
 		{
 			game.Play();
+			if (magnet)
+				GameDirector.instance.mainCharacter.GetComponent<MainCharacterPowerUpEffects>().ActivateMagnet();
 			game.Do(cheat != null ? "key " + cheat : "wait 0.5");
 			game.Do("wait " + seconds.ToString(System.Globalization.CultureInfo.InvariantCulture));
 			return game.Number("Top/Fruits");
@@ -46,8 +48,8 @@ namespace Tests
 			int plain = FruitsOf(Game.AtMenu(16, true), 1.2f);
 			Assert.True(plain > 0);
 			Assert.Equal(2 * plain, FruitsOf(Game.AtMenu(16, true), 1.2f, "N"));
-			int lane = FruitsOf(Game.AtMenu(5, true), 3f);
-			Assert.True(FruitsOf(Game.AtMenu(5, true), 3f, "B") > lane);
+			int lane = FruitsOf(Game.AtMenu(5), 3f);
+			Assert.True(FruitsOf(Game.AtMenu(5), 3f, magnet: true) > lane);
 		}
 
 		// A shield takes the hit of an obstacle, which otherwise ends the run.
@@ -66,8 +68,11 @@ namespace Tests
 		public void PowerUpsComeAtTheUpgradedRate()
 		{
 			Game slow = Game.AtMenu(3).Play();
-			slow.Autopilot(15f);
-			Assert.DoesNotContain("power-ups:", slow.Runner);
+			for (int i = 0; i < 30; i++)
+			{
+				slow.Autopilot(0.5f);
+				Assert.DoesNotContain("power-ups:", slow.Runner);
+			}
 			Game fast = Game.AtMenu(3, false, "Upgr6", "5").Play();
 			fast.Autopilot(6f);
 			Assert.Contains("power-ups:", fast.Runner);
