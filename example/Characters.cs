@@ -14,7 +14,6 @@ namespace Start
 		public readonly AudioClip step = new AudioClip("Step", 0.1f);
 		public readonly AudioClip land = new AudioClip("Land", 0.2f);
 		public readonly AudioClip slide = new AudioClip("Slide", 0.4f);
-		public readonly AudioClip pageTurn = new AudioClip("PageTurn", 0.2f);
 		public readonly AudioClip[] ambience = { new AudioClip("BranchesAmbience", 30f), new AudioClip("JungleAmbience", 30f), new AudioClip("SavannahAmbience", 30f) };
 	}
 

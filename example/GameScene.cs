@@ -44,7 +44,7 @@ namespace Start
 			lang.testLanguage = SystemLanguage.Unknown;
 			managers.Add<PowerUpManager>();
 
-			Track track = new Track(null);
+			Track track = new Track();
 			MaterialImpactManager impacts = managers.Add<MaterialImpactManager>();
 			impacts.waterMaterial = track.water;
 			impacts.materials = new[] { Impact(track.grass, sounds), Impact(track.wood, sounds), Impact(track.sand, sounds), Impact(track.water, sounds) };

@@ -127,7 +127,7 @@ namespace Start
 		{
 			Texture[] pages = new Texture[count];
 			for (int i = 0; i < count; i++)
-				pages[i] = new Texture(name + (i + 1), 1024, 768);
+				pages[i] = new Texture(name + (i + 1));
 			return pages;
 		}
 

@@ -14,7 +14,11 @@ namespace Start
 			{
 				switch (args[i])
 				{
-				case "--scene": options.scene = args[++i]; break;
+				case "--scene":
+					options.scene = args[++i];
+					if (Array.IndexOf(Scenes.Names, options.scene) < 0)
+						goto default;
+					break;
 				case "--low-memory": options.lowMemory = true; break;
 				case "--cheats": options.cheats = true; break;
 				case "--seed": options.seed = int.Parse(args[++i]); break;

@@ -93,7 +93,7 @@ namespace Start
 		// holds its own copies, which unloading it may destroy.
 		static Track Bundles(StartOptions options)
 		{
-			Track track = new Track(null);
+			Track track = new Track();
 			foreach (Environment env in new[] { track.branches, track.jungle, track.savannah })
 			{
 				Object[] assets = new Object[env.straightSegmentsStr.Length];

@@ -164,10 +164,7 @@ namespace Start
 			MainCharacterController c = GameDirector.instance.mainCharacterController;
 			MegaMovePlayer motor = GameDirector.instance.megaMovePlayer;
 			float[] lanes = WorldDirector.instance.lanesOffsets;
-			int lane = 0;
-			for (int i = 1; i < lanes.Length; i++)
-				if (Math.Abs(lanes[i] - motor.sideOffset) < Math.Abs(lanes[lane] - motor.sideOffset))
-					lane = i;
+			int lane = Lane(motor.sideOffset, lanes);
 			Vector3 p = c.transform.position;
 			string playing = string.Join("+", c.gfx.animation.playing);
 			Environment env = WorldDirector.instance.environments[WorldDirector.instance.currentEnvIndex];

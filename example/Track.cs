@@ -27,11 +27,11 @@ namespace Start
 
 		readonly Material _groundLook = new Material("Ground");
 
-		public Track(Transform parent)
+		public Track()
 		{
 			BuildFruits();
 			startingSegment = Straight("StartingSegment", grass, false);
-			Transform envs = Build.Obj("Environments", parent).transform;
+			Transform envs = Build.Obj("Environments").transform;
 			branches = Env(envs, "Branches", "branches", 1, wood, true, "BranchesAmbience", null);
 			jungle = Env(envs, "Jungle", "jungle", 0, grass, false, "JungleAmbience", new[] { "TutorialJump", "TutorialSlide", "TutorialLeft", "TutorialRight" });
 			savannah = Env(envs, "Savannah", "savannah", 2, sand, false, "SavannahAmbience", null);

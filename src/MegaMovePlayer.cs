@@ -41,9 +41,6 @@ public class MegaMovePlayer : MonoBehaviour
 		get {
 			if (_follow == null) {
 				_follow = GetComponent<MegaShapeFollow>();
-				if (_follow.Targets.Count == 0) {
-					_follow.Targets.Add(new MegaPathTarget());
-				}
 			}
 			return _follow;
 		}

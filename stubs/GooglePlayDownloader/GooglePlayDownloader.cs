@@ -10,8 +10,8 @@ public static class GooglePlayDownloader
 	const string MainFile = "main.1.obb";
 	const string PatchFile = "patch.1.obb";
 
-	// Host-facing: where the expansion files go.
-	public static string expansionFolder
+	// Where the expansion files go.
+	static string expansionFolder
 	{
 		get
 		{

@@ -17,7 +17,6 @@ public enum GPGLeaderboardTimeScope
 public class GPGPlayerInfo
 {
 	public string playerId;
-	public string name;
 }
 
 public class GPGScore
@@ -129,7 +128,7 @@ public static class PlayGameServices
 
 	public static GPGPlayerInfo getLocalPlayerInfo()
 	{
-		return _signedIn ? new GPGPlayerInfo { playerId = PlayerId, name = PlayerName } : null;
+		return _signedIn ? new GPGPlayerInfo { playerId = PlayerId } : null;
 	}
 
 	public static void submitScore(string leaderboardId, long score)

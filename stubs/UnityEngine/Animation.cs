@@ -4,7 +4,6 @@
 // to the animation's object once its time is passed; a clip that does not loop stops at its end,
 // one that clamps stays on its last frame.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -85,7 +84,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Animation : Behaviour, IEnumerable
+	public class Animation : Behaviour
 	{
 		[SerializeField] List<AnimationClip> m_Clips = new List<AnimationClip>();
 		Dictionary<string, AnimationState> _states;
@@ -119,8 +118,6 @@ namespace UnityEngine
 				return States.TryGetValue(name, out state) ? state : null;
 			}
 		}
-
-		public IEnumerator GetEnumerator() { return new List<AnimationState>(States.Values).GetEnumerator(); }
 
 		// The names of the clips that play, for the screen print.
 		public IEnumerable<string> playing

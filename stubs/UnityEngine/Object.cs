@@ -136,7 +136,6 @@ namespace UnityEngine
 		}
 
 		public T GetComponentInChildren<T>() { return _transform.GetComponentInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return _transform.GetComponentsInChildren<T>(includeInactive); }
 
 		public Component AddComponent(Type componentType) { return Host.AddComponent(this, componentType); }
 		public T AddComponent<T>() where T : Component { return (T)Host.AddComponent(this, typeof(T)); }
@@ -229,6 +228,5 @@ namespace UnityEngine
 		internal bool done;
 
 		public bool isDone { get { return done; } }
-		public float progress { get { return done ? 1f : 0f; } }
 	}
 }

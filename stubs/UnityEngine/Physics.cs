@@ -64,10 +64,9 @@ namespace UnityEngine
 
 		// Distance along a unit direction to where the ray enters the box; false when it starts
 		// inside or misses.
-		internal bool Intersect(Vector3 origin, Vector3 direction, out float distance, out Vector3 normal)
+		internal bool Intersect(Vector3 origin, Vector3 direction, out float distance)
 		{
 			distance = 0f;
-			normal = Vector3.zero;
 			Quaternion inv = Quaternion.Inverse(transform.rotation);
 			Vector3 o = inv * (origin - WorldCenter);
 			Vector3 d = inv * direction;
@@ -76,8 +75,6 @@ namespace UnityEngine
 			if (Math.Abs(o.x) < h.x && Math.Abs(o.y) < h.y && Math.Abs(o.z) < h.z)
 				return false;
 			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
-			int axis = -1;
-			float sign = 0f;
 			for (int i = 0; i < 3; i++)
 			{
 				if (Math.Abs(dd[i]) < 1e-9f)
@@ -87,28 +84,14 @@ namespace UnityEngine
 					continue;
 				}
 				float t1 = (-hh[i] - oo[i]) / dd[i], t2 = (hh[i] - oo[i]) / dd[i];
-				float s = -1f;
-				if (t1 > t2)
-				{
-					float tmp = t1; t1 = t2; t2 = tmp;
-					s = 1f;
-				}
-				if (t1 > tmin)
-				{
-					tmin = t1;
-					axis = i;
-					sign = s;
-				}
-				tmax = Math.Min(tmax, t2);
+				tmin = Math.Max(tmin, Math.Min(t1, t2));
+				tmax = Math.Min(tmax, Math.Max(t1, t2));
 				if (tmin > tmax)
 					return false;
 			}
-			if (tmin < 0f || axis < 0)
+			if (tmin < 0f)
 				return false;
 			distance = tmin;
-			Vector3 n = Vector3.zero;
-			if (axis == 0) n.x = sign; else if (axis == 1) n.y = sign; else n.z = sign;
-			normal = transform.rotation * n;
 			return true;
 		}
 
@@ -159,7 +142,6 @@ namespace UnityEngine
 	// triggers; Unity sends trigger events only where one of the two has one.
 	public class Rigidbody : Component
 	{
-		public bool isKinematic = true;
 	}
 
 	public struct RaycastHit
@@ -167,12 +149,10 @@ namespace UnityEngine
 		internal Collider m_Collider;
 		internal float m_Distance;
 		internal Vector3 m_Point;
-		internal Vector3 m_Normal;
 
 		public Collider collider { get { return m_Collider; } }
 		public float distance { get { return m_Distance; } }
 		public Vector3 point { get { return m_Point; } }
-		public Vector3 normal { get { return m_Normal; } }
 		public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
 	}
 
@@ -202,9 +182,8 @@ namespace UnityEngine
 				if (box == null || !c.Live || (layerMask & (1 << c.gameObject.layer)) == 0)
 					continue;
 				float distance;
-				Vector3 normal;
-				if (box.Intersect(origin, dir, out distance, out normal) && distance <= maxDistance)
-					hits.Add(new RaycastHit { m_Collider = c, m_Distance = distance, m_Point = origin + dir * distance, m_Normal = normal });
+				if (box.Intersect(origin, dir, out distance) && distance <= maxDistance)
+					hits.Add(new RaycastHit { m_Collider = c, m_Distance = distance, m_Point = origin + dir * distance });
 			}
 			return hits;
 		}

@@ -1,7 +1,7 @@
 // Stand-in for Unity's rendering, camera, particle and audio components. Nothing is drawn and no
 // sound device is used: renderers are never visible, reading Renderer.material gives the
 // renderer's own copy named "<name> (Instance)" as Unity does, cameras do the plain projection
-// math, particle systems and audio sources keep their state.
+// math, particle systems keep their emission rate and audio sources their state.
 using System;
 
 namespace UnityEngine
@@ -16,21 +16,13 @@ namespace UnityEngine
 
 	public class Texture : Object
 	{
-		// Host-facing: a blank placeholder texture of a size.
-		public Texture(string name, int width, int height)
-		{
-			this.name = name;
-			this.width = width;
-			this.height = height;
-		}
-
-		public int width { get; private set; }
-		public int height { get; private set; }
+		// Host-facing: a blank placeholder texture.
+		public Texture(string name) { this.name = name; }
 	}
 
 	public class Texture2D : Texture
 	{
-		public Texture2D(int width, int height) : base("Texture2D", width, height) { }
+		public Texture2D(int width, int height) : base("Texture2D") { }
 	}
 
 	public class Renderer : Component
@@ -73,26 +65,16 @@ namespace UnityEngine
 	public class ParticleSystem : Component
 	{
 		public float emissionRate = 10f;
-		bool _playing;
-		int _particles;
 
-		public bool isPlaying { get { return _playing; } }
-		public int particleCount { get { return _particles; } }
-
-		public void Play()
-		{
-			_playing = true;
-			_particles = Math.Max(_particles, 1);
-		}
-
-		public void Stop() { _playing = false; }
-		public void Clear() { _particles = 0; }
+		// Nothing is drawn, so there are no particles to start, stop or clear.
+		public void Play() { }
+		public void Stop() { }
+		public void Clear() { }
 	}
 
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60f;
-		public bool orthographic;
+		const float fieldOfView = 60f;
 		[SerializeField] float m_OrthographicSize = 5f;
 		[SerializeField] Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
 
@@ -117,7 +99,7 @@ namespace UnityEngine
 		}
 
 		float Aspect { get { return Screen.width * m_Rect.width / Math.Max(1f, Screen.height * m_Rect.height); } }
-		float HalfHeight(float depth) { return orthographic ? m_OrthographicSize : (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * depth; }
+		float HalfHeight(float depth) { return (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * depth; }
 
 		public Vector3 WorldToScreenPoint(Vector3 position)
 		{
@@ -132,8 +114,6 @@ namespace UnityEngine
 			float nx = (position.x / Screen.width - m_Rect.x) / m_Rect.width * 2f - 1f;
 			float ny = (position.y / Screen.height - m_Rect.y) / m_Rect.height * 2f - 1f;
 			float h = HalfHeight(1f), w = h * Aspect;
-			if (orthographic)
-				return new Ray(transform.TransformPoint(new Vector3(nx * w, ny * h, 0f)), transform.forward);
 			return new Ray(transform.position, transform.rotation * new Vector3(nx * w, ny * h, 1f));
 		}
 	}

@@ -149,9 +149,8 @@ namespace UnityEngine
 
 	public static class QualitySettings
 	{
-		public static int level { get; private set; }
-
-		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = index; }
+		// The quality level only changes what is drawn, and nothing is drawn.
+		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { }
 	}
 
 	public static class Profiler

@@ -136,9 +136,8 @@ namespace UnityEngine.SocialPlatforms.GameCenter
 {
 	public static class GameCenterPlatform
 	{
-		public static bool showsCompletionBanner { get; private set; }
-
-		public static void ShowDefaultAchievementCompletionBanner(bool value) { showsCompletionBanner = value; }
+		// No banner is shown here.
+		public static void ShowDefaultAchievementCompletionBanner(bool value) { }
 	}
 }
 
