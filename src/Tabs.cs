@@ -15,9 +15,8 @@ public class Tabs : MonoBehaviour {
 	private bool initialized = false;
 	
 	void Init() {
-		// initialized is never set to true, so each ShowTab call also resets to the first tab
-		// before switching.
 		if(initialized) { return; }
+		initialized = true;
 		tabIndex = 0;
 		UpdateTab();
 	}

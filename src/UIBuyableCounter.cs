@@ -34,11 +34,10 @@ public class UIBuyableCounter : MonoBehaviour {
 			break;
 		}
 		
-		// A zero count hides the badge instead of showing "0"; re-enabling the object runs Refresh
-		// again.
-		if(count == 0)
-			gameObject.SetActiveRecursively(false);
-		else
-			label.text = count.ToString();
+		// A zero count hides what the badge holds instead of showing "0"; the badge itself stays
+		// active, so showing its screen runs Refresh again.
+		foreach(Transform child in transform)
+			child.gameObject.SetActiveRecursively(count != 0);
+		label.text = count.ToString();
 	}
 }

@@ -288,11 +288,10 @@ public class WorldDirector : MonoBehaviour
             this.SpawnSegment();
         }
         
-        // Reset always plays the first clip, and ChangeEnvironment later picks by environment
-        // index.
+        // The starting environment's clip, as ChangeEnvironment later picks by environment index.
         if (this.environmentsSounds != null)
         {
-            this.gameCamera.audio.clip = this.environmentsSounds[0];
+            this.gameCamera.audio.clip = this.environmentsSounds[this._currentEnvironmentIndex];
             this.gameCamera.audio.Play();
         }
     }

@@ -19,7 +19,7 @@ namespace Tests
 			game.Do("set Sound 0.5");
 			game.Do("set Sensitivity 1");
 			Assert.Contains("MenuMusic (volume 0.40)", game.Screen);
-			Assert.Contains("BranchesAmbience (volume 0.50)", game.Screen);
+			Assert.Contains("JungleAmbience (volume 0.50)", game.Screen);
 			game.Do("tap NextTab");
 			Assert.Contains("Leaderboard, GooglePlay, Achievements, Stats", game.Screen);
 			game.Do("tap PrevTab");
@@ -189,7 +189,7 @@ namespace Tests
 			Assert.Contains("MenuMusic (volume 0.", game.Screen);
 			game.Autopilot(2.5f);
 			Assert.Contains("InGameMusic (volume 1.00)", game.Screen);
-			Assert.Contains("BranchesAmbience (volume 0.60)", game.Screen);
+			Assert.Contains("JungleAmbience (volume 0.60)", game.Screen);
 			Input.QueueSwipe(new Vector2(640f, 360f), new Vector2(-120f, 0f));
 			Host.Run(0.1f);
 			Assert.True(game.Screen.Contains("Whoosh (volume 0.60)"), game.Screen);

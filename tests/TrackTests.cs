@@ -122,10 +122,20 @@ namespace Tests
 
 		// J8: No on the results leads to the end comic: Replay starts a run at once, Home goes to the
 		// menu, Follow (with nothing locked) goes home too, with the comic's environment chosen.
+		// Social on the results opens the social tab; the shop badge, hidden with too few fruits,
+		// shows at home when a run has brought enough.
 		[Fact]
 		public void TheEndComicLeadsToReplayHomeOrFollow()
 		{
-			Game game = Game.AtMenu(16).Play().UntilResults();
+			Game game = Game.AtMenu(16, false, "coins", "145");
+			Assert.Null(game.Label("Options/Buyable/Count"));
+			game.Play().UntilResults();
+			game.Do("tap Social");
+			Assert.Contains("buttons: Back, PrevTab, NextTab, Leaderboard", game.Screen);
+			game.Do("tap OK");
+			game.Do("tap Back");
+			Assert.Equal("1", game.Label("Options/Buyable/Count"));
+			game.Play().UntilResults();
 			game.Do("tap No");
 			Assert.Equal("Comic", game.State);
 			Assert.Contains("buttons: Follow, Home, Replay", game.Screen);
