@@ -62,6 +62,9 @@ public class InGameUIState : UIState
 	{
 		// Set the in-game time scale
 		Time.timeScale = GameDirector.instance.inGameTimeScale;
+		// Only a tutorial prompt freezes the in-game time: OnDisable hid it, so it shows again
+		if(Time.timeScale == 0)
+			UIManager.instance.tutorialUI.gameObject.SetActiveRecursively(true);
 		
 		// Save the reference for future use (and for easier reading)
 		_mainCharacterController = GameDirector.instance.mainCharacterController;
