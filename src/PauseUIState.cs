@@ -29,6 +29,7 @@ public class PauseUIState : UIState
 		GameData.instance.achievementData.ReportProgressForAll();
 		GameData.instance.RefreshStats();
 		GameData.instance.Save();
+		GameData.instance.achievementData.Save();
 		
 		Time.timeScale = 1;
 		GameDirector.instance.Reset(false);
