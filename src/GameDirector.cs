@@ -158,6 +158,7 @@ public class GameDirector : MonoBehaviour {
 	
 	// called by MainCharacterController when died
 	public void OnGameOver() {
+		UIManager.instance.postGameUIState.statsPending = true;
 		UIManager.instance.currentState = UIManager.instance.postGameUIState;
 	}
 

@@ -21,6 +21,12 @@ public class PostGameUIState : UIState
 	
 	public bool			buyShown;
 	
+	/// <summary>
+	/// Set by GameDirector.OnGameOver, so each death's stats are counted and saved once, and not
+	/// again when the fruit store returns here.
+	/// </summary>
+	[System.NonSerialized] public bool statsPending;
+	
 	private float _pointScrollTimer;
 	public float pointsScrollTime = 2.0f;
 	
@@ -48,8 +54,9 @@ public class PostGameUIState : UIState
 		
 		buttonOK.isEnabled = true;
 		
-		if (GameData.ThereIsAnActiveInstance())
+		if (GameData.ThereIsAnActiveInstance() && statsPending)
 		{
+			statsPending = false;
 			GameData.instance.RefreshStats();
 			GameData.instance.Save();
 			GameData.instance.achievementData.Save();
@@ -67,7 +74,7 @@ public class PostGameUIState : UIState
 		// The revive price depends on this run's distance and how many revives were already used.
 		_priceForRevive = GameData.instance.GetPriceForRevive(GameDirector.instance.mainCharacterController.runTotalDistance, GameDirector.instance.reviveUsedCount);
 		getUpLabel.text = Functions.GetV("GetUp", _priceForRevive);
-		multiplierValue.text = GameData.instance.scoreMultiplier + "x";
+		multiplierValue.text = GameData.instance.scoreMultiplier.ToString("N1", GameData.instance.langManager.cultureInfo) + "x";
 		
 		_pointScrollTimer = 0;
 	}
