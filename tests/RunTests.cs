@@ -43,11 +43,12 @@ namespace Tests
 		}
 
 		// J6: running into a hole ends the run; the results count up to the run's figures, the best
-		// badges light, the bests and totals are saved, and the shop hint shows once.
+		// badges light, the bests and totals are saved once, also when the fruit store returns to the
+		// results, and the shop hint shows once.
 		[Fact]
 		public void FallingEndsTheRunOnTheResultsWithTheBestsSaved()
 		{
-			Game game = Game.AtMenu(16, false, "coins", "1000").Play();
+			Game game = Game.AtMenu(16, false, "coins", "1000", "loseCount", "9").Play();
 			game.Do("wait 3");
 			Assert.Equal("Results", game.State);
 			Assert.Contains("Runner Fall", game.Runner);
@@ -55,12 +56,17 @@ namespace Tests
 			game.Do("wait 2");
 			int distance = game.Number("Results/Distance");
 			Assert.InRange(distance, 40, 45);
-			Assert.Equal("1.2x", game.Label("Results/Multiplier"));
+			Assert.Equal("1.3x", game.Label("Results/Multiplier"));
 			Assert.Equal(game.Number("Results/Score"), PlayerPrefs.GetInt("bestScore"));
 			Assert.InRange(PlayerPrefs.GetInt("bestDistance"), distance, distance + 1);
 			Assert.Equal(game.Number("Results/Fruits"), PlayerPrefs.GetInt("bestCoins"));
 			Assert.Equal(1000 + game.Number("Results/Fruits"), PlayerPrefs.GetInt("coins"));
 			Assert.Contains("BestScoreBadge", game.Screen);
+			game.Do("tap OK");
+			game.Do("tap Plus");
+			game.Do("tap Back");
+			Assert.Equal("0 m", game.Label("Results/BestDistance"));
+			Assert.InRange(PlayerPrefs.GetFloat("totalDistance"), distance, distance + 1);
 			game.NoErrors();
 		}
 
@@ -121,11 +127,12 @@ namespace Tests
 			game.Do("tap Yes");
 			Assert.Equal("MainMenu", game.State);
 			Assert.True(PlayerPrefs.GetFloat("totalDistance") > distance);
+			Assert.Equal(PlayerPrefs.GetFloat("totalDistance"), PlayerPrefs.GetFloat("distanceTraveled"));
 			game.NoErrors();
 		}
 
 		// J10: the first run's tutorial freezes the game at its trigger and waits for the asked swipe,
-		// which the runner then makes; the tutorial is marked done.
+		// also after a pause, which the runner then makes; the tutorial is marked done.
 		[Fact]
 		public void TheFirstRunsTutorialWaitsForTheAskedSwipe()
 		{
@@ -135,6 +142,11 @@ namespace Tests
 			string frozen = game.Runner;
 			game.Do("swipe left");
 			Assert.Equal(frozen, game.Runner);
+			game.Do("pause");
+			game.Do("resume");
+			game.Do("tap Resume");
+			game.Do("wait 4");
+			Assert.Equal("Swipe up to jump", game.Label("Tutorial/Text"));
 			Assert.Contains("Jump", game.Do("swipe up"));
 			Assert.Null(game.Label("Tutorial/Text"));
 			game.Do("wait 1.5");
