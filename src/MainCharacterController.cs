@@ -1310,6 +1310,7 @@ public class MainCharacterController : MonoBehaviour
 		_speedMultiplier = 1;
 		
 		_prevPosition.Set (transform.position.x, transform.position.y, transform.position.z);
+		_prevLianaAnchorPosition.Set (lianaAnchor.position.x, lianaAnchor.position.y, lianaAnchor.position.z);
 		_triggerCollisionOffset.y = autoDrivingEyesHeight;
 		RestoreMaterial ();
 		ResetAutoDriving ();

@@ -120,14 +120,15 @@ namespace Tests
 			Assert.Equal(0, PlayerPrefs.GetInt("Bonus1"));
 		}
 
-		// J8: No on the results leads to the end comic: Replay starts a run at once, Home goes to the
+		// J8: No on the results leads to the end comic: Replay starts a run at once (with no liana
+		// grabbed on the way back from where the last run ended), Home goes to the
 		// menu, Follow (with nothing locked) goes home too, with the comic's environment chosen.
 		// Social on the results opens the social tab; the shop badge, hidden with too few fruits,
 		// shows at home when a run has brought enough.
 		[Fact]
 		public void TheEndComicLeadsToReplayHomeOrFollow()
 		{
-			Game game = Game.AtMenu(16, false, "coins", "145");
+			Game game = Game.AtMenu(42, false, "coins", "149");
 			Assert.Null(game.Label("Options/Buyable/Count"));
 			game.Play().UntilResults();
 			game.Do("tap Social");
