@@ -28,12 +28,14 @@ public class Coin : MonoBehaviour {
 		
 	}
 	
-	void OnEnabled()
+	void OnEnable()
 	{
 		_attractByMagnite = false;
 		_target = null;
 		_magniteAttractionSpeed = 0f;
-		_ps.gameObject.SetActiveRecursively(false);
+		// The first enable comes before Start has found the particles.
+		if(_ps != null)
+			_ps.gameObject.SetActiveRecursively(false);
 	}
 	
 	void Update ()

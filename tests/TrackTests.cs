@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -50,6 +51,30 @@ namespace Tests
 			Assert.Equal(2 * plain, FruitsOf(Game.AtMenu(16, true), 1.2f, "N"));
 			int lane = FruitsOf(Game.AtMenu(5), 3f);
 			Assert.True(FruitsOf(Game.AtMenu(5), 3f, magnet: true) > lane);
+
+			// A fruit still being pulled when its segment went behind comes back still.
+			Game game = Game.AtMenu(5).Play();
+			MainCharacterPowerUpEffects effects = GameDirector.instance.mainCharacter.GetComponent<MainCharacterPowerUpEffects>();
+			for (int i = 0; i < 8; i++)
+			{
+				effects.ActivateMagnet();
+				game.Autopilot(2f);
+			}
+			Dictionary<GameObject, Vector3> at = new Dictionary<GameObject, Vector3>();
+			for (int frame = 0; frame < 200; frame++)
+			{
+				game.Autopilot(1f / 30f);
+				foreach (GameObject go in Host.sceneObjects)
+				{
+					Vector3 was;
+					if (at.TryGetValue(go, out was) && go.activeInHierarchy && effects.currentPowerUp == PowerUpTypes.None)
+						Assert.Equal(was, go.transform.position);
+					if (go.GetComponent<Coin>() != null && go.activeInHierarchy)
+						at[go] = go.transform.position;
+					else
+						at.Remove(go);
+				}
+			}
 		}
 
 		// A shield takes the hit of an obstacle, which otherwise ends the run.
