@@ -41,7 +41,6 @@ namespace Start
 			fontSwapper.prefabRefs = new FontForLanguage { languageID = string.Empty, defaultLabels = ui.defaultFont, glow = ui.glowFont, headers = ui.headersFont };
 			fontSwapper.fonts = ui.fonts.ToArray();
 			Lang lang = managers.Add<Lang>();
-			lang.testLanguage = SystemLanguage.Unknown;
 			managers.Add<PowerUpManager>();
 
 			Track track = new Track();

@@ -39,9 +39,8 @@ public class Lang : MonoBehaviour
 
 	private void Start()
 	{
-		// Unknown is the sentinel, so a testLanguage left at its default still differs from it and
-		// Update applies it once on the first frame, overriding the system language.
-		this.prevTestLanguage = SystemLanguage.Unknown;
+		// Only a later change of testLanguage overrides the system language.
+		this.prevTestLanguage = this.testLanguage;
 		this.SetLanguage(Application.systemLanguage);
 	}
 
