@@ -47,8 +47,7 @@ public class SwipeDetector : MonoBehaviour {
 	}
 	
 	void Start() {
-		// One slot per fingerId; the touch-count check in Update keeps it to fewer than six
-		// touches, though a fingerId of 5 or more would still index past the array.
+		// One slot per fingerId; Update grows it for a fingerId of 5 or more.
 		touchInfoArray = new TouchInfo[5];
 		_swiped = "none";
 		_uiCamera = UICamera.mainCamera;
@@ -72,6 +71,9 @@ public class SwipeDetector : MonoBehaviour {
 					_dbgTxt += "finger " + touch.fingerId + " ,  phase " + touch.phase + " pos " + touch.position + " delta pos " + touch.deltaPosition + "\n";
 				}
 					
+				if(touch.fingerId >= touchInfoArray.Length) {
+					System.Array.Resize(ref touchInfoArray, touch.fingerId + 1);
+				}
 				if(touchInfoArray[touch.fingerId] == null) {
 					touchInfoArray[touch.fingerId] = new TouchInfo();
 				}

@@ -36,7 +36,9 @@ namespace Tests
 			game.Do("swipe right");
 			Assert.Contains("lane 2", game.Do("swipe right"));
 			Assert.Contains("lane 1", game.Do("key LeftArrow"));
-			Assert.Contains("Jump", game.Do("swipe up"));
+			// Some platforms number even a lone finger 5 or more.
+			Input.QueueSwipe(new Vector2(Screen.width / 2f, Screen.height / 2f), new Vector2(0f, Start.Player.SwipePixels), 5);
+			Assert.Contains("Jump", game.Do("wait 0.5"));
 			Assert.Contains("Runner Slide", game.Do("swipe down"));
 			Assert.Equal(5, GameDirector.instance.mainCharacterController.currentLanesChanged);
 			game.NoErrors();

@@ -65,13 +65,13 @@ namespace UnityEngine
 		}
 
 		// Host-facing: a finger put down at from, moved by delta in the next frame, lifted in the
-		// frame after.
-		public static void QueueSwipe(Vector2 from, Vector2 delta)
+		// frame after; the platform numbers it fingerId.
+		public static void QueueSwipe(Vector2 from, Vector2 delta, int fingerId = 0)
 		{
 			Vector2 to = from + delta;
-			_touchFrames.Enqueue(new[] { new Touch { m_FingerId = 0, m_Position = from, m_PositionDelta = new Vector2(0f, 0f), m_Phase = TouchPhase.Began } });
-			_touchFrames.Enqueue(new[] { new Touch { m_FingerId = 0, m_Position = to, m_PositionDelta = delta, m_Phase = TouchPhase.Moved } });
-			_touchFrames.Enqueue(new[] { new Touch { m_FingerId = 0, m_Position = to, m_PositionDelta = new Vector2(0f, 0f), m_Phase = TouchPhase.Ended } });
+			_touchFrames.Enqueue(new[] { new Touch { m_FingerId = fingerId, m_Position = from, m_PositionDelta = new Vector2(0f, 0f), m_Phase = TouchPhase.Began } });
+			_touchFrames.Enqueue(new[] { new Touch { m_FingerId = fingerId, m_Position = to, m_PositionDelta = delta, m_Phase = TouchPhase.Moved } });
+			_touchFrames.Enqueue(new[] { new Touch { m_FingerId = fingerId, m_Position = to, m_PositionDelta = new Vector2(0f, 0f), m_Phase = TouchPhase.Ended } });
 		}
 
 		// Host-facing: a key held down for one frame.
