@@ -255,7 +255,7 @@ public class WorldDirector : MonoBehaviour
         this._activeSegments = 0;
         this._segmentCount = 0;
 
-        if ( replay && this._sessionStartingEnv != 1 )
+        if ( replay && this._sessionStartingEnv >= 0 && this._sessionStartingEnv != this._currentEnvironmentIndex )
         {
             this._nextEnvironment = this._sessionStartingEnv;
             // Zero makes the first non-tutorial pick the switch.
@@ -415,13 +415,13 @@ public class WorldDirector : MonoBehaviour
             GameObject segment = this.currentEnvironment.lastEnvironmentSegments[
                 UnityEngine.Random.Range( 0, this.currentEnvironment.lastEnvironmentSegments.Length )].gameObject;
             
-            // With no requested target, it alternates: from the branches environment it moves to
-            // the next other one, and from any other it returns to branches.
+            // With no requested target, it alternates: from the branches environment (or with none)
+            // it moves to the next other one, and from any other it returns to branches.
             if ( this._nextEnvironment >= 0 )
             {
                 this.ChangeEnvironment( this._nextEnvironment );
             }
-            else if ( _currentEnvironmentIndex == indexBranches )
+            else if ( _currentEnvironmentIndex == indexBranches || indexBranches < 0 )
             {
                 this.ChangeEnvironment();
             }
