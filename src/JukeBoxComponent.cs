@@ -252,7 +252,9 @@ void Awake()
 
 	public void DestroyAll()
 	{
-		// Destroys every clip object, including the one currently playing.
+		// Destroys every clip object, including the one currently playing, which is stopped first
+		// so no fade or current clip is left naming it.
+		StopClip();
 		foreach(KeyValuePair<string, AudioSource> a in _jukebox)
 		{
 			Destroy(a.Value.gameObject);

@@ -56,7 +56,9 @@ public static class Jukebox
 	public static void DestroyAll()
 	{
 		_jukeBox.DestroyAll();
-		// Only the clip objects are destroyed. Clearing the flag lets Init run again.
+		// The jukebox object goes too, so the next Init makes the only one. Clearing the flag lets
+		// Init run again.
+		GameObject.Destroy(_audioSourceObject);
 		_initialized = false;
 
 	}
