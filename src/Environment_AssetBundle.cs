@@ -59,8 +59,8 @@ public class Environment_AssetBundle
 	}
 
 	/// <summary>
-	/// Files are numbered from 0 and loading stops at the first index with no file, so a gap ends
-	/// it.
+	/// Files are numbered from 0 and loading stops at the first index with no file or no bundle in
+	/// it, so a gap ends it.
 	/// </summary>
 	public void LoadAllPrefabs(Environment env)
 	{
@@ -106,7 +106,7 @@ public class Environment_AssetBundle
 			if (this._www != null && this._www.isDone)
 			{
 				this._aBundle = this._www.assetBundle;
-				this._phase = Environment_AssetBundle.LoadingPhase.LoadingPrefab;
+				this._phase = this._aBundle != null ? Environment_AssetBundle.LoadingPhase.LoadingPrefab : Environment_AssetBundle.LoadingPhase.Done;
 			}
 			break;
 		case Environment_AssetBundle.LoadingPhase.LoadingPrefab:
@@ -149,8 +149,9 @@ public class Environment_AssetBundle
 		UnityEngine.Object[] array = this._aBundle.LoadAll();
 		for (int i = 0; i < array.Length; i++)
 		{
-			// When names repeat across files, the first loaded prefab wins.
-			if (!this._allPrefabs.ContainsKey(array[i].name))
+			// Only prefabs are kept, not the meshes, materials or textures named like them. When
+			// names repeat across files, the first loaded prefab wins.
+			if (array[i] is GameObject && !this._allPrefabs.ContainsKey(array[i].name))
 			{
 				this._allPrefabs.Add(array[i].name, array[i] as GameObject);
 			}
