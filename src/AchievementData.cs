@@ -516,9 +516,7 @@ public class AchievementData  {
 			}
 			
 			if (_socialManager.GetLocalAchievement(achievementName).completed == false && value >= achievementValue) {
-				// Unlike the refresh path, this reports value divided by threshold rather than
-				// 100. Past the break check that ratio is at least 1, e.g. 60/50 gives 1.2.
-				_socialManager.ReportProgress(achievementName, (float)value / (float)achievementValue);
+				_socialManager.ReportProgress(achievementName, 100);
 			}
 		}
 	}

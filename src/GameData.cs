@@ -289,6 +289,7 @@ public class GameData : MonoBehaviour {
 			int j = PlayerPrefs.GetInt("buyShown");
 			UIManager.instance.postGameUIState.buyShown = (j==0)?false:true;
 		} else {
+			UIManager.instance.postGameUIState.buyShown = false;
 		}
 
 		if(PlayerPrefs.HasKey("tutorialDone")) {

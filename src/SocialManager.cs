@@ -847,7 +847,7 @@ public class SocialManager : MonoBehaviour
 						for (int i=0; i<leaderboard.scores.Length; i++)
 						{
 							// Users list order do not match leaderboard scores:
-							if (leaderboard.scores[i].userID != users[i].id)
+							if (i >= users.Length || leaderboard.scores[i].userID != users[i].id)
 							{
 								Debug.Log("ERROR! LoadScoresWithinRanges - Not matching user id");
 							}
