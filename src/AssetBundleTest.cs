@@ -64,6 +64,7 @@ public class AssetBundleTest : MonoBehaviour {
 	}
 
 	void UnloadWWW() {
+		www.Dispose();
 		www = null;
 		System.GC.Collect();
 	}

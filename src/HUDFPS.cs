@@ -19,6 +19,9 @@ public class HUDFPS : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
 	{
+		// Paused frames (time scale 0) have no rate to measure.
+		if (Time.timeScale == 0f)
+			return;
 		_timeleft -= Time.deltaTime;
 		// Time.deltaTime is scaled, so timeScale/deltaTime gives the real frame rate. At timeScale
 		// 0.5 with 1/60 s real frames, deltaTime is 1/120 and the result is 60.

@@ -191,5 +191,8 @@ public class SwipeDetector : MonoBehaviour {
 			// swipe again.
 			this.touchInfoArray[touch.fingerId].swipeComplete = false;
 		}
+		if(touch.phase == TouchPhase.Canceled) {
+			this.touchInfoArray[touch.fingerId].swipeComplete = false;
+		}
 	}
 }

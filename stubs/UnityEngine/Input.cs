@@ -26,6 +26,7 @@ namespace UnityEngine
 		Began = 0,
 		Moved = 1,
 		Ended = 3,
+		Canceled = 4,
 	}
 
 	public struct Touch

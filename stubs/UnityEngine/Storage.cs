@@ -215,6 +215,9 @@ namespace UnityEngine
 
 		public bool isDone { get { return Time.frameCount > _askedAt; } }
 
+		// Lets go of what was read; a bundle already taken stays loaded.
+		public void Dispose() { _bundle = null; }
+
 		public AssetBundle assetBundle
 		{
 			get
