@@ -64,47 +64,38 @@ public class Environment : MonoBehaviour
 	public void GenerateDictionaries()
 	{
 		this.straightSegmentsDic = new Dictionary<Segment.Lanes, List<Segment>>();
-		int num = 0;
-		int num2 = this.straightSegments.Length;
-		while (num < num2)
+		for (int i = 0; i < this.straightSegments.Length; i++)
 		{
 			// This only logs; the line after it still dereferences the null element and throws.
-			if (this.straightSegments[num] == null)
+			if (this.straightSegments[i] == null)
 			{
-				Debug.Log(base.gameObject.name + " ha l'elemento " + num + "nullo");
+				Debug.Log(base.gameObject.name + " ha l'elemento " + i + "nullo");
 			}
 			// Segments are grouped by startAvailableLanes so the picker only returns segments that
 			// can continue the current lanes.
-			if (!this.straightSegmentsDic.ContainsKey(this.straightSegments[num].startAvailableLanes))
+			if (!this.straightSegmentsDic.ContainsKey(this.straightSegments[i].startAvailableLanes))
 			{
-				this.straightSegmentsDic.Add(this.straightSegments[num].startAvailableLanes, new List<Segment>());
+				this.straightSegmentsDic.Add(this.straightSegments[i].startAvailableLanes, new List<Segment>());
 			}
-			this.straightSegmentsDic[this.straightSegments[num].startAvailableLanes].Add(this.straightSegments[num]);
-			num++;
+			this.straightSegmentsDic[this.straightSegments[i].startAvailableLanes].Add(this.straightSegments[i]);
 		}
 		this.cornerSegmentsDic = new Dictionary<Segment.Lanes, List<Segment>>();
-		int num3 = 0;
-		int num4 = this.cornerSegments.Length;
-		while (num3 < num4)
+		for (int i = 0; i < this.cornerSegments.Length; i++)
 		{
-			if (!this.cornerSegmentsDic.ContainsKey(this.cornerSegments[num3].startAvailableLanes))
+			if (!this.cornerSegmentsDic.ContainsKey(this.cornerSegments[i].startAvailableLanes))
 			{
-				this.cornerSegmentsDic.Add(this.cornerSegments[num3].startAvailableLanes, new List<Segment>());
+				this.cornerSegmentsDic.Add(this.cornerSegments[i].startAvailableLanes, new List<Segment>());
 			}
-			this.cornerSegmentsDic[this.cornerSegments[num3].startAvailableLanes].Add(this.cornerSegments[num3]);
-			num3++;
+			this.cornerSegmentsDic[this.cornerSegments[i].startAvailableLanes].Add(this.cornerSegments[i]);
 		}
 		this.afterCornerSegmentsDic = new Dictionary<Segment.Lanes, List<Segment>>();
-		int num5 = 0;
-		int num6 = this.afterCornerSegments.Length;
-		while (num5 < num6)
+		for (int i = 0; i < this.afterCornerSegments.Length; i++)
 		{
-			if (!this.afterCornerSegmentsDic.ContainsKey(this.afterCornerSegments[num5].startAvailableLanes))
+			if (!this.afterCornerSegmentsDic.ContainsKey(this.afterCornerSegments[i].startAvailableLanes))
 			{
-				this.afterCornerSegmentsDic.Add(this.afterCornerSegments[num5].startAvailableLanes, new List<Segment>());
+				this.afterCornerSegmentsDic.Add(this.afterCornerSegments[i].startAvailableLanes, new List<Segment>());
 			}
-			this.afterCornerSegmentsDic[this.afterCornerSegments[num5].startAvailableLanes].Add(this.afterCornerSegments[num5]);
-			num5++;
+			this.afterCornerSegmentsDic[this.afterCornerSegments[i].startAvailableLanes].Add(this.afterCornerSegments[i]);
 		}
 	}
 

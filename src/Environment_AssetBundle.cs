@@ -23,7 +23,7 @@ public class Environment_AssetBundle
 
 	private int _fileIndex;
 
-	private Environment_AssetBundle.LoadingPhase _phase;
+	private LoadingPhase _phase;
 
 	private WWW _www;
 
@@ -40,7 +40,7 @@ public class Environment_AssetBundle
 	{
 		get
 		{
-			return this._phase != Environment_AssetBundle.LoadingPhase.None && this._phase != Environment_AssetBundle.LoadingPhase.Done;
+			return this._phase != LoadingPhase.None && this._phase != LoadingPhase.Done;
 		}
 	}
 
@@ -65,11 +65,11 @@ public class Environment_AssetBundle
 	public void LoadAllPrefabs(Environment env)
 	{
 		this._environment = env;
-		this._phase = Environment_AssetBundle.LoadingPhase.None;
+		this._phase = LoadingPhase.None;
 		this._allPrefabs = new Dictionary<string, GameObject>();
 		this._lastLoadedPrefabs = null;
 		this._fileIndex = 0;
-		this._phase = Environment_AssetBundle.LoadingPhase.CheckIfThereIsSomeOtherFileToLoad;
+		this._phase = LoadingPhase.CheckIfThereIsSomeOtherFileToLoad;
 	}
 
 	public void DisposeAll()
@@ -89,40 +89,40 @@ public class Environment_AssetBundle
 	{
 		switch (this._phase)
 		{
-		case Environment_AssetBundle.LoadingPhase.None:
+		case LoadingPhase.None:
 			break;
-		case Environment_AssetBundle.LoadingPhase.CheckIfThereIsSomeOtherFileToLoad:
+		case LoadingPhase.CheckIfThereIsSomeOtherFileToLoad:
 			if (this.ThereIsSomeOtherFileToLoad())
 			{
 				this.LoadWWW();
 			}
 			else
 			{
-				this._phase = Environment_AssetBundle.LoadingPhase.Done;
+				this._phase = LoadingPhase.Done;
 			}
 			break;
-		case Environment_AssetBundle.LoadingPhase.LoadingWWW:
+		case LoadingPhase.LoadingWWW:
 			// Waits here over several frames until the download finishes.
 			if (this._www != null && this._www.isDone)
 			{
 				this._aBundle = this._www.assetBundle;
-				this._phase = this._aBundle != null ? Environment_AssetBundle.LoadingPhase.LoadingPrefab : Environment_AssetBundle.LoadingPhase.Done;
+				this._phase = this._aBundle != null ? LoadingPhase.LoadingPrefab : LoadingPhase.Done;
 			}
 			break;
-		case Environment_AssetBundle.LoadingPhase.LoadingPrefab:
+		case LoadingPhase.LoadingPrefab:
 			// The WWW reference is dropped before the assets are read; the bundle stays referenced
 			// in _aBundle.
 			this.UnloadWWW();
 			this.LoadPrefabs();
-			this._phase = Environment_AssetBundle.LoadingPhase.FillObjectPool;
+			this._phase = LoadingPhase.FillObjectPool;
 			break;
-		case Environment_AssetBundle.LoadingPhase.FillObjectPool:
+		case LoadingPhase.FillObjectPool:
 			// Unload(false) frees the bundle but keeps the loaded prefabs alive in _allPrefabs.
 			this.UnloadBundle();
 			this._fileIndex++;
-			this._phase = Environment_AssetBundle.LoadingPhase.CheckIfThereIsSomeOtherFileToLoad;
+			this._phase = LoadingPhase.CheckIfThereIsSomeOtherFileToLoad;
 			break;
-		case Environment_AssetBundle.LoadingPhase.Done:
+		case LoadingPhase.Done:
 			break;
 		default:
 			return;
@@ -139,21 +139,21 @@ public class Environment_AssetBundle
 
 	private void LoadWWW()
 	{
-		this._phase = Environment_AssetBundle.LoadingPhase.LoadingWWW;
+		this._phase = LoadingPhase.LoadingWWW;
 		string uri = "file://" + Application.dataPath + "/../assetbundles/" + this.environment.name + "_" + this._fileIndex + ".assetbundle";
 		this._www = new WWW(uri);
 	}
 
 	private void LoadPrefabs()
 	{
-		UnityEngine.Object[] array = this._aBundle.LoadAll();
-		for (int i = 0; i < array.Length; i++)
+		UnityEngine.Object[] assets = this._aBundle.LoadAll();
+		for (int i = 0; i < assets.Length; i++)
 		{
 			// Only prefabs are kept, not the meshes, materials or textures named like them. When
 			// names repeat across files, the first loaded prefab wins.
-			if (array[i] is GameObject && !this._allPrefabs.ContainsKey(array[i].name))
+			if (assets[i] is GameObject && !this._allPrefabs.ContainsKey(assets[i].name))
 			{
-				this._allPrefabs.Add(array[i].name, array[i] as GameObject);
+				this._allPrefabs.Add(assets[i].name, assets[i] as GameObject);
 			}
 		}
 	}
@@ -162,10 +162,10 @@ public class Environment_AssetBundle
 	{
 		if (this._allPrefabs != null)
 		{
-			foreach (string current in this._allPrefabs.Keys)
+			foreach (string name in this._allPrefabs.Keys)
 			{
 				// DestroyImmediate with true destroys the assets themselves, not just instances.
-				UnityEngine.Object.DestroyImmediate(this._allPrefabs[current], true);
+				UnityEngine.Object.DestroyImmediate(this._allPrefabs[name], true);
 			}
 			this._allPrefabs.Clear();
 		}

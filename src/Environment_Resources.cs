@@ -19,68 +19,68 @@ public class Environment_Resources
 		{
 			// Names are collected into one list without repeats, so a prefab used in several roles
 			// is loaded once.
-			List<string> list = new List<string>();
+			List<string> names = new List<string>();
 			for (int i = 0; i < env.straightSegmentsStr.Length; i++)
 			{
-				if (!list.Contains(env.straightSegmentsStr[i]))
+				if (!names.Contains(env.straightSegmentsStr[i]))
 				{
-					list.Add(env.straightSegmentsStr[i]);
+					names.Add(env.straightSegmentsStr[i]);
 				}
 			}
-			for (int j = 0; j < env.afterCornerSegmentsStr.Length; j++)
+			for (int i = 0; i < env.afterCornerSegmentsStr.Length; i++)
 			{
-				if (!list.Contains(env.afterCornerSegmentsStr[j]))
+				if (!names.Contains(env.afterCornerSegmentsStr[i]))
 				{
-					list.Add(env.afterCornerSegmentsStr[j]);
+					names.Add(env.afterCornerSegmentsStr[i]);
 				}
 			}
-			for (int k = 0; k < env.cornerSegmentsStr.Length; k++)
+			for (int i = 0; i < env.cornerSegmentsStr.Length; i++)
 			{
-				if (!list.Contains(env.cornerSegmentsStr[k]))
+				if (!names.Contains(env.cornerSegmentsStr[i]))
 				{
-					list.Add(env.cornerSegmentsStr[k]);
+					names.Add(env.cornerSegmentsStr[i]);
 				}
 			}
-			for (int l = 0; l < env.lastEnvironmentSegmentsStr.Length; l++)
+			for (int i = 0; i < env.lastEnvironmentSegmentsStr.Length; i++)
 			{
-				if (!list.Contains(env.lastEnvironmentSegmentsStr[l]))
+				if (!names.Contains(env.lastEnvironmentSegmentsStr[i]))
 				{
-					list.Add(env.lastEnvironmentSegmentsStr[l]);
+					names.Add(env.lastEnvironmentSegmentsStr[i]);
 				}
 			}
-			for (int m = 0; m < env.firstEnvironmentSegmentsStr.Length; m++)
+			for (int i = 0; i < env.firstEnvironmentSegmentsStr.Length; i++)
 			{
-				if (!list.Contains(env.firstEnvironmentSegmentsStr[m]))
+				if (!names.Contains(env.firstEnvironmentSegmentsStr[i]))
 				{
-					list.Add(env.firstEnvironmentSegmentsStr[m]);
+					names.Add(env.firstEnvironmentSegmentsStr[i]);
 				}
 			}
 			// This repeats the first-segment pass; the Contains check means it adds nothing.
-			for (int n = 0; n < env.firstEnvironmentSegmentsStr.Length; n++)
+			for (int i = 0; i < env.firstEnvironmentSegmentsStr.Length; i++)
 			{
-				if (!list.Contains(env.firstEnvironmentSegmentsStr[n]))
+				if (!names.Contains(env.firstEnvironmentSegmentsStr[i]))
 				{
-					list.Add(env.firstEnvironmentSegmentsStr[n]);
+					names.Add(env.firstEnvironmentSegmentsStr[i]);
 				}
 			}
 			// Tutorial prefabs live in a Tutorial subfolder, so their path gets that prefix.
-			for (int num = 0; num < env.tutorialSegmentsStr.Length; num++)
+			for (int i = 0; i < env.tutorialSegmentsStr.Length; i++)
 			{
-				if (!list.Contains("Tutorial/" + env.tutorialSegmentsStr[num]))
+				if (!names.Contains("Tutorial/" + env.tutorialSegmentsStr[i]))
 				{
-					list.Add("Tutorial/" + env.tutorialSegmentsStr[num]);
+					names.Add("Tutorial/" + env.tutorialSegmentsStr[i]);
 				}
 			}
 			this._env = env;
 			this._allPrefabs = new Dictionary<string, GameObject>();
-			for (int num2 = 0; num2 < list.Count; num2++)
+			for (int i = 0; i < names.Count; i++)
 			{
 				// The path is "<env name>/<segment name>". A missing prefab gives null and the
 				// next line throws.
-				GameObject gameObject = Resources.Load(env.name + "/" + list[num2]) as GameObject;
+				GameObject prefab = Resources.Load(env.name + "/" + names[i]) as GameObject;
 				// The key is the asset name, not the requested path. Tutorial names are stored
 				// without the folder prefix, so the tutorial lookups below match them.
-				this._allPrefabs.Add(gameObject.name, gameObject);
+				this._allPrefabs.Add(prefab.name, prefab);
 			}
 			if (env.tutorialSegmentsStr.Length > 0)
 			{
@@ -93,52 +93,52 @@ public class Environment_Resources
 			env.firstEnvironmentSegments = new Segment[env.firstEnvironmentSegmentsStr.Length];
 			// Names not found leave null slots, and GenerateDictionaries throws on a null straight
 			// segment.
-			for (int num3 = 0; num3 < env.tutorialSegmentsStr.Length; num3++)
+			for (int i = 0; i < env.tutorialSegmentsStr.Length; i++)
 			{
-				if (this._allPrefabs.ContainsKey(env.tutorialSegmentsStr[num3]))
+				if (this._allPrefabs.ContainsKey(env.tutorialSegmentsStr[i]))
 				{
-					WorldDirector.instance.tutorialSegments[num3] = this._allPrefabs[env.tutorialSegmentsStr[num3]].GetComponent<Segment>();
+					WorldDirector.instance.tutorialSegments[i] = this._allPrefabs[env.tutorialSegmentsStr[i]].GetComponent<Segment>();
 				}
 			}
-			for (int num4 = 0; num4 < env.straightSegmentsStr.Length; num4++)
+			for (int i = 0; i < env.straightSegmentsStr.Length; i++)
 			{
-				if (this._allPrefabs.ContainsKey(env.straightSegmentsStr[num4]))
+				if (this._allPrefabs.ContainsKey(env.straightSegmentsStr[i]))
 				{
-					env.straightSegments[num4] = this._allPrefabs[env.straightSegmentsStr[num4]].GetComponent<Segment>();
+					env.straightSegments[i] = this._allPrefabs[env.straightSegmentsStr[i]].GetComponent<Segment>();
 				}
 			}
-			for (int num5 = 0; num5 < env.afterCornerSegmentsStr.Length; num5++)
+			for (int i = 0; i < env.afterCornerSegmentsStr.Length; i++)
 			{
-				if (this._allPrefabs.ContainsKey(env.afterCornerSegmentsStr[num5]))
+				if (this._allPrefabs.ContainsKey(env.afterCornerSegmentsStr[i]))
 				{
-					env.afterCornerSegments[num5] = this._allPrefabs[env.afterCornerSegmentsStr[num5]].GetComponent<Segment>();
+					env.afterCornerSegments[i] = this._allPrefabs[env.afterCornerSegmentsStr[i]].GetComponent<Segment>();
 				}
 			}
-			for (int num6 = 0; num6 < env.cornerSegmentsStr.Length; num6++)
+			for (int i = 0; i < env.cornerSegmentsStr.Length; i++)
 			{
-				if (this._allPrefabs.ContainsKey(env.cornerSegmentsStr[num6]))
+				if (this._allPrefabs.ContainsKey(env.cornerSegmentsStr[i]))
 				{
-					env.cornerSegments[num6] = this._allPrefabs[env.cornerSegmentsStr[num6]].GetComponent<Segment>();
+					env.cornerSegments[i] = this._allPrefabs[env.cornerSegmentsStr[i]].GetComponent<Segment>();
 				}
 			}
-			for (int num7 = 0; num7 < env.lastEnvironmentSegmentsStr.Length; num7++)
+			for (int i = 0; i < env.lastEnvironmentSegmentsStr.Length; i++)
 			{
-				if (this._allPrefabs.ContainsKey(env.lastEnvironmentSegmentsStr[num7]))
+				if (this._allPrefabs.ContainsKey(env.lastEnvironmentSegmentsStr[i]))
 				{
-					env.lastEnvironmentSegments[num7] = this._allPrefabs[env.lastEnvironmentSegmentsStr[num7]].GetComponent<Segment>();
+					env.lastEnvironmentSegments[i] = this._allPrefabs[env.lastEnvironmentSegmentsStr[i]].GetComponent<Segment>();
 				}
 			}
-			for (int num8 = 0; num8 < env.firstEnvironmentSegmentsStr.Length; num8++)
+			for (int i = 0; i < env.firstEnvironmentSegmentsStr.Length; i++)
 			{
-				if (this._allPrefabs.ContainsKey(env.firstEnvironmentSegmentsStr[num8]))
+				if (this._allPrefabs.ContainsKey(env.firstEnvironmentSegmentsStr[i]))
 				{
-					env.firstEnvironmentSegments[num8] = this._allPrefabs[env.firstEnvironmentSegmentsStr[num8]].GetComponent<Segment>();
+					env.firstEnvironmentSegments[i] = this._allPrefabs[env.firstEnvironmentSegmentsStr[i]].GetComponent<Segment>();
 				}
 			}
 			// Each distinct prefab gets one pooled instance.
-			foreach (GameObject current in this._allPrefabs.Values)
+			foreach (GameObject prefab in this._allPrefabs.Values)
 			{
-				GameObjectPool.AddObjectToPool(current, 1);
+				GameObjectPool.AddObjectToPool(prefab, 1);
 			}
 			// Done last because the lookups read the arrays that were just filled.
 			env.GenerateDictionaries();

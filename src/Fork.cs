@@ -14,7 +14,7 @@ public class Fork : Segment
 		Right
 	}
 
-	public Fork.Directions[] directions;
+	public Directions[] directions;
 
 	public MegaShape[] splines;
 
@@ -51,8 +51,7 @@ public class Fork : Segment
 	/// </summary>
 	public int GetFirstValidLane()
 	{
-		int num = this.splines.Length;
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < this.splines.Length; i++)
 		{
 			if (this.splines[i] != null)
 			{

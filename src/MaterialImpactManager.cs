@@ -25,71 +25,68 @@ public class MaterialImpactManager : MonoBehaviour
 
 	public PhysicMaterial waterMaterial;
 
-	public MaterialImpactManager.MaterialImpact[] materials;
+	public MaterialImpact[] materials;
 
-	private static Dictionary<string, MaterialImpactManager.MaterialImpact> _dict;
+	private static Dictionary<string, MaterialImpact> _dict;
 
-	private static MaterialImpactManager.MaterialImpact _defaultMat;
+	private static MaterialImpact _defaultMat;
 
 	private static PhysicMaterial _waterMat;
 
 	private void Awake()
 	{
-		MaterialImpactManager._waterMat = this.waterMaterial;
+		_waterMat = this.waterMaterial;
 		// The first entry is the fallback for unknown or null materials, so materials must not be
 		// empty.
-		MaterialImpactManager._defaultMat = this.materials[0];
-		MaterialImpactManager._dict = new Dictionary<string, MaterialImpactManager.MaterialImpact>();
-		int i = 0;
-		int num = this.materials.Length;
-		while (i < num)
+		_defaultMat = this.materials[0];
+		_dict = new Dictionary<string, MaterialImpact>();
+		for (int i = 0; i < this.materials.Length; i++)
 		{
 			// Keys get " (Instance)" appended because colliders report instanced material names.
 			// Two entries that share a physic material make Add throw.
-			MaterialImpactManager._dict.Add(this.materials[i].physicMaterial.name + " (Instance)", this.materials[i]);
-			i++;
+			_dict.Add(this.materials[i].physicMaterial.name + " (Instance)", this.materials[i]);
 		}
 	}
 
 	public static string GetWaterPhysicMaterialName()
 	{
-		return MaterialImpactManager._waterMat.name;
+		return _waterMat.name;
 	}
 
 	public static AudioClip GetPlayerFootstepSound(PhysicMaterial mat)
 	{
-		MaterialImpactManager.MaterialImpact materialImpact = MaterialImpactManager.GetMaterialImpact(mat);
-		return MaterialImpactManager.GetRandomSoundFromArray(materialImpact.playerFootstepSounds);
+		MaterialImpact materialImpact = GetMaterialImpact(mat);
+		return GetRandomSoundFromArray(materialImpact.playerFootstepSounds);
 	}
 
 	public static AudioClip GetPlayerLandingSound(PhysicMaterial mat)
 	{
-		MaterialImpactManager.MaterialImpact materialImpact = MaterialImpactManager.GetMaterialImpact(mat);
-		return MaterialImpactManager.GetRandomSoundFromArray(materialImpact.playerLandingSounds);
+		MaterialImpact materialImpact = GetMaterialImpact(mat);
+		return GetRandomSoundFromArray(materialImpact.playerLandingSounds);
 	}
 
 	public static AudioClip GetPlayerSlideSound(PhysicMaterial mat)
 	{
-		MaterialImpactManager.MaterialImpact materialImpact = MaterialImpactManager.GetMaterialImpact(mat);
-		return MaterialImpactManager.GetRandomSoundFromArray(materialImpact.playerSlideSounds);
+		MaterialImpact materialImpact = GetMaterialImpact(mat);
+		return GetRandomSoundFromArray(materialImpact.playerSlideSounds);
 	}
 
 	public static Material GetPlayerFootstepParticleMaterial(PhysicMaterial mat)
 	{
-		MaterialImpactManager.MaterialImpact materialImpact = MaterialImpactManager.GetMaterialImpact(mat);
-		return MaterialImpactManager.GetRandomMaterialFromArray(materialImpact.playerFootstepParticleMaterial);
+		MaterialImpact materialImpact = GetMaterialImpact(mat);
+		return GetRandomMaterialFromArray(materialImpact.playerFootstepParticleMaterial);
 	}
 
 	/// <summary>
 	/// A material that is null or not in the table gets the default entry, never null.
 	/// </summary>
-	public static MaterialImpactManager.MaterialImpact GetMaterialImpact(PhysicMaterial mat)
+	public static MaterialImpact GetMaterialImpact(PhysicMaterial mat)
 	{
-		if (mat && MaterialImpactManager._dict.ContainsKey(mat.name))
+		if (mat && _dict.ContainsKey(mat.name))
 		{
-			return MaterialImpactManager._dict[mat.name];
+			return _dict[mat.name];
 		}
-		return MaterialImpactManager._defaultMat;
+		return _defaultMat;
 	}
 
 	/// <summary>
