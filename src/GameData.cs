@@ -518,10 +518,9 @@ public class GameData : MonoBehaviour {
 	}
 	
 	public int GetPriceForRevive(float distance, int reviveUsedCount) {
-		// Price grows linearly with revives already used this run: with bonuses[1].price 100 and
-		// distance 1000, the first revive costs 1*(80+150) = 230 and the second 460. Requires at
-		// least two bonuses.
-		return (reviveUsedCount+1) * Mathf.RoundToInt(bonuses[1].price*0.8f + (distance*0.15f));
+		// Price grows linearly with revives already used this run: with the extra life price 100
+		// and distance 1000, the first revive costs 1*(80+150) = 230 and the second 460.
+		return (reviveUsedCount+1) * Mathf.RoundToInt(bonuses[(int)BonusTypes.ExtraLife].price*0.8f + (distance*0.15f));
 	}
 
 	public Action<string, int> purchasedNotificationSuccessCallback;

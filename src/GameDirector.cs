@@ -104,7 +104,7 @@ public class GameDirector : MonoBehaviour {
 		GameObjectPool.DespawnAllActiveChildren();
 		// Upgrade slots are fixed by index: 0 gives the new-fruit probability, 9 the fruit
 		// distances and 6 the power-up probability. Reordering upgrades breaks these casts.
-		CoinManager.instance.Reset((GameData.instance.upgrades[0] as NewFruitsUpgrade).GetProbability(), (GameData.instance.upgrades[0 + 9] as FruitsDistancesUpgrade).GetDistances(), (GameData.instance.upgrades[0 + 6] as PowerUpsProbabilityUpgrade).currentProbability);
+		CoinManager.instance.Reset((GameData.instance.upgrades[(int)UpgradeTypes.NewFruits] as NewFruitsUpgrade).GetProbability(), (GameData.instance.upgrades[(int)UpgradeTypes.FruitsDistances] as FruitsDistancesUpgrade).GetDistances(), (GameData.instance.upgrades[(int)UpgradeTypes.PowerUpsProbability] as PowerUpsProbabilityUpgrade).currentProbability);
 		// A tutorialDone of 0 makes the world start with the tutorial layout.
 		WorldDirector.instance.Reset(GameData.instance.tutorialDone == 0, replay);
 		ResetCharacter();
@@ -178,9 +178,9 @@ public class GameDirector : MonoBehaviour {
 		
 		/* -------------------------------------------------- */
 
-		pcue.magnetUpgrade = gd.upgrades[3] as MagnetDurationUpgrade;
-		pcue.shieldUpgrade = gd.upgrades[1] as ShieldDurationUpgrade;
-		pcue.burstUpgrade = gd.upgrades[4] as BurstDurationUpgrade;
+		pcue.magnetUpgrade = gd.upgrades[(int)UpgradeTypes.MagnetDuration] as MagnetDurationUpgrade;
+		pcue.shieldUpgrade = gd.upgrades[(int)UpgradeTypes.ShieldDuration] as ShieldDurationUpgrade;
+		pcue.burstUpgrade = gd.upgrades[(int)UpgradeTypes.BurstDuration] as BurstDurationUpgrade;
 		/* -------------------------------------------------- */
 		
 		skyDome.mainCharacter = _mainCharacter.transform;

@@ -109,7 +109,7 @@ public class InGameUIState : UIState
 		_gd.achievementData.SlowMotion();
 		// Uses up one owned bonus. The clamp keeps the count within 0..maxPermitted, so at 0 owned
 		// it stays 0.
-		_gd.bonuses[3].owned = Mathf.Clamp(_gd.bonuses[3].owned-1,0,_gd.bonuses[3].maxPermitted);
+		_gd.bonuses[(int)BonusTypes.SlowMotion].owned = Mathf.Clamp(_gd.bonuses[(int)BonusTypes.SlowMotion].owned-1,0,_gd.bonuses[(int)BonusTypes.SlowMotion].maxPermitted);
 			}
 	}
 	
@@ -121,7 +121,7 @@ public class InGameUIState : UIState
 			this.mangoSaladButton.SetActive(false);
 		
 		_gd.achievementData.MangoSalad();
-		_gd.bonuses[2].owned = Mathf.Clamp(_gd.bonuses[2].owned-1,0,_gd.bonuses[2].maxPermitted);
+		_gd.bonuses[(int)BonusTypes.MangoSalad].owned = Mathf.Clamp(_gd.bonuses[(int)BonusTypes.MangoSalad].owned-1,0,_gd.bonuses[(int)BonusTypes.MangoSalad].maxPermitted);
 		}
 	}
 #endregion

@@ -1557,8 +1557,8 @@ public class MainCharacterController : MonoBehaviour
 		SendMessage ("Died");
 		
 		if (_reborn) {
-			// Reviving spends one bonus at index 1, clamped between 0 and its maximum.
-			GameData.instance.bonuses [1].owned = Mathf.Clamp(GameData.instance.bonuses [1].owned - 1, 0, GameData.instance.bonuses[1].maxPermitted);
+			// Reviving spends one extra life bonus, clamped between 0 and its maximum.
+			GameData.instance.bonuses [(int)BonusTypes.ExtraLife].owned = Mathf.Clamp(GameData.instance.bonuses [(int)BonusTypes.ExtraLife].owned - 1, 0, GameData.instance.bonuses[(int)BonusTypes.ExtraLife].maxPermitted);
 			Revive ();
 		} else {
 			if(GameDirector.ThereIsAnActiveInstance()){

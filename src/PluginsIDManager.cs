@@ -69,10 +69,10 @@ public class PluginsIDManager : MonoBehaviour {
 			get{
 				SocialManager socialManager = SocialManager.instance;
 				switch(socialManager.GetCurrentSocial()){
-					case 1:
+					case SocialManager.SOCIAL_GAME_CENTER:
 						return gameCenterLeaderboardID;
 					
-					case 2:
+					case SocialManager.SOCIAL_GOOGLE_PLAY:
 						return googlePlayLeaderboardID;
 					
 					default :

@@ -25,10 +25,10 @@ public class UIBonusCooldown : MonoBehaviour {
 		_bonusEffects = GameDirector.instance.mainCharacter.GetComponent<MainCharacterBonusEffects>();
 		_powerupsEffects = GameDirector.instance.mainCharacter.GetComponent<MainCharacterPowerUpEffects>();
 		
-		// Assumes bonuses index 1 is the extra life and index 0 the rolling start; with other
-		// types there the casts give null and Update throws.
-		_extraLifeBonus = GameData.instance.bonuses[1] as ExtraLifeBonus;
-		_rollingStartBonus = GameData.instance.bonuses[0] as RollingStartBonus;
+		// Assumes the bonuses are in BonusTypes order; with other types at these indices the casts
+		// give null and Update throws.
+		_extraLifeBonus = GameData.instance.bonuses[(int)BonusTypes.ExtraLife] as ExtraLifeBonus;
+		_rollingStartBonus = GameData.instance.bonuses[(int)BonusTypes.RollingStart] as RollingStartBonus;
 	}
 	
 	void Update () {
