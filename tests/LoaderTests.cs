@@ -8,7 +8,7 @@ namespace Tests
 	// The other loaders, ads and analytics, saved progress and the debug tools.
 	public class LoaderTests
 	{
-		// J1: the asynchronous loader, the direct one and the scene changer's button each bring up
+		// The asynchronous loader, the direct one and the scene changer's button each bring up
 		// the game scene and its menu.
 		[Fact]
 		public void EveryLoaderLoadsTheGameScene()
@@ -26,7 +26,7 @@ namespace Tests
 			changer.ToMenu();
 		}
 
-		// J23: interstitials at start-up, on coming home and at game over, more apps on its button;
+		// Interstitials at start-up, on coming home and at game over, more apps on its button;
 		// the analytics events of the menus and the run.
 		[Fact]
 		public void AdsAndAnalyticsAreAskedForWhereTheGameDoes()
@@ -41,8 +41,8 @@ namespace Tests
 			Assert.Equal(new[] { "Taptorun", "Endpressed", "Optionspressed" }, Apsalar.sent);
 		}
 
-		// J24: fruits, bests, totals, upgrades, bonuses, achievements and the chosen
-		// character and environment come back on the next start (the settings: J12).
+		// Fruits, bests, totals, upgrades, bonuses, achievements and the chosen character and
+		// environment come back on the next start (the settings: MenuTests).
 		[Fact]
 		public void SavedProgressComesBack()
 		{
@@ -83,7 +83,7 @@ namespace Tests
 			Assert.Equal("1", game.Label("00000/Owned"));
 		}
 
-		// J25: the FPS label, the asset-bundle screen's load and unload steps, the environment load
+		// The FPS label, the asset-bundle screen's load and unload steps, the environment load
 		// screen, the memory log and the cheat keys.
 		[Fact]
 		public void TheDebugToolsWork()

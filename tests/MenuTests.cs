@@ -8,7 +8,7 @@ namespace Tests
 	{
 		static Game Menu(params string[] saved) { return Game.AtMenu(5, false, saved); }
 
-		// J12: the sliders change music, sound and swipe sensitivity at once, and a restart finds
+		// The sliders change music, sound and swipe sensitivity at once, and a restart finds
 		// them; the arrows switch tabs; Credits and Back return where they came from.
 		[Fact]
 		public void OptionsApplyAtOnceAndComeBackOnTheNextStart()
@@ -58,7 +58,7 @@ namespace Tests
 			Assert.Contains("lane 0", game.Do("swipe right"));
 		}
 
-		// J13: a row shows name, description by level, price and level bars; buying with enough
+		// A row shows name, description by level, price and level bars; buying with enough
 		// fruits raises the level, takes the price and is saved; too few fruits or the maximum say so;
 		// the badges count what can be bought.
 		[Fact]
@@ -92,7 +92,7 @@ namespace Tests
 			game.NoErrors();
 		}
 
-		// J16: next character and next environment change the names shown; the choice is prepared
+		// Next character and next environment change the names shown; the choice is prepared
 		// for the next run and remembered by the next start.
 		[Fact]
 		public void TheChosenCharacterAndEnvironmentAreRemembered()
@@ -121,7 +121,7 @@ namespace Tests
 			game.NoErrors();
 		}
 
-		// J17 and J18: a fall completes the first Loser tier, which raises the multiplier; signed in,
+		// A fall completes the first Loser tier, which raises the multiplier; signed in,
 		// the achievements screen lists every achievement, achieved ones with their achieved text;
 		// the stats show the bests and totals.
 		[Fact]
@@ -149,7 +149,7 @@ namespace Tests
 			game.NoErrors();
 		}
 
-		// J21: on a German device numbers are grouped the German way, the table's English stands in
+		// On a German device numbers are grouped the German way, the table's English stands in
 		// for German, and the Latin fonts are used; a Russian device gets the Cyrillic fonts.
 		[Fact]
 		public void TheDevicesLanguagePicksNumbersFontsAndTexts()
@@ -175,7 +175,7 @@ namespace Tests
 			}
 		}
 
-		// J22: the menu music fades out for the run's music and back; the ambience is the
+		// The menu music fades out for the run's music and back; the ambience is the
 		// environment's; the runner's sounds play at the sound volume.
 		[Fact]
 		public void MusicAndSoundsFollowTheGameAndTheVolumes()

@@ -6,7 +6,7 @@ namespace Tests
 	// The run, from the main menu to the results screen (seeds pick tracks that suit each test).
 	public class RunTests
 	{
-		// J2: Play and the comic start the run; the runner moves on along new segments, speeding up,
+		// Play and the comic start the run; the runner moves on along new segments, speeding up,
 		// and the HUD counts distance, score and fruits.
 		[Fact]
 		public void PlayRunsAlongTheTrackAndTheHudCountsUp()
@@ -25,7 +25,7 @@ namespace Tests
 			game.NoErrors();
 		}
 
-		// J3: swipes change lane (never past the outer lanes), jump and slide; arrow keys steer too.
+		// Swipes change lane (never past the outer lanes), jump and slide; arrow keys steer too.
 		[Fact]
 		public void SwipesAndArrowKeysSteerTheRunner()
 		{
@@ -44,7 +44,7 @@ namespace Tests
 			game.NoErrors();
 		}
 
-		// J6: running into a hole ends the run; the results count up to the run's figures, the best
+		// Running into a hole ends the run; the results count up to the run's figures, the best
 		// badges light, the bests and totals are saved once, also when the fruit store returns to the
 		// results, and the shop hint shows once.
 		[Fact]
@@ -72,7 +72,7 @@ namespace Tests
 			game.NoErrors();
 		}
 
-		// J7: Continue pays the revive price and the run goes on; the next revive costs twice as much
+		// Continue pays the revive price and the run goes on; the next revive costs twice as much
 		// and without the fruits a message tells how many are missing; after the countdown nothing.
 		[Fact]
 		public void ContinuePaysTheRisingRevivePriceWhileTheCountdownRuns()
@@ -99,7 +99,7 @@ namespace Tests
 			game.NoErrors();
 		}
 
-		// J9: pause stops the game; Resume counts down and goes on; options from the pause show the
+		// Pause stops the game; Resume counts down and goes on; options from the pause show the
 		// tutorial check box; going to the background pauses; Exit asks and saves the stats.
 		[Fact]
 		public void PauseResumesAfterItsCountdownAndExitSavesTheStats()
@@ -133,7 +133,7 @@ namespace Tests
 			game.NoErrors();
 		}
 
-		// J10: the first run's tutorial freezes the game at its trigger and waits for the asked swipe,
+		// The first run's tutorial freezes the game at its trigger and waits for the asked swipe,
 		// also after a pause, which the runner then makes; the tutorial is marked done.
 		[Fact]
 		public void TheFirstRunsTutorialWaitsForTheAskedSwipe()

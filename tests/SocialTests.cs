@@ -14,7 +14,7 @@ namespace Tests
 			return game;
 		}
 
-		// J20: the Google Play button signs in and out, the check mark following; the other buttons
+		// The Google Play button signs in and out, the check mark following; the other buttons
 		// open their screens. The service's licence check refuses, which the game tells at start.
 		[Fact]
 		public void TheGooglePlayButtonSignsInAndOutAndTheOthersOpenTheirScreens()
@@ -39,7 +39,7 @@ namespace Tests
 			Assert.Contains("Leadreboardpressed", Apsalar.sent);
 		}
 
-		// J19: the leaderboard signs in and lists the submitted score with its rank and the player's
+		// The leaderboard signs in and lists the submitted score with its rank and the player's
 		// name, marked as the player's own; the scopes reload it; past a page, next and previous.
 		[Fact]
 		public void TheLeaderboardListsTheSubmittedScoresRankedAndPages()

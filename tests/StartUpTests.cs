@@ -6,7 +6,7 @@ namespace Tests
 {
 	public class StartUpTests
 	{
-		// J1: the expansion-file loader fetches the missing file, loads the game scene, the splash
+		// The expansion-file loader fetches the missing file, loads the game scene, the splash
 		// gives way to the main menu with its version and music; a second start finds the file.
 		[Fact]
 		public void LoaderFetchesTheExpansionFileThenTheMenuShowsAndASecondStartFindsIt()

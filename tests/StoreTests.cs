@@ -16,7 +16,7 @@ namespace Tests
 			return game;
 		}
 
-		// J14: the fruit widget's + lists the fruit packs with their store prices; a purchase is
+		// The fruit widget's + lists the fruit packs with their store prices; a purchase is
 		// answered unpaid, so no fruits come and the failure shows; Back returns to the shop.
 		[Fact]
 		public void FruitPacksAreListedAndAnUnpaidPurchaseAddsNothing()
@@ -80,7 +80,7 @@ namespace Tests
 			return game;
 		}
 
-		// J15: a locked environment leads Play to the unlock screen, which lists the unlock items
+		// A locked environment leads Play to the unlock screen, which lists the unlock items
 		// with their prices, the chosen one first; an unpaid purchase unlocks nothing.
 		[Fact]
 		public void TheUnlockScreenListsItsItemsAndAnUnpaidPurchaseUnlocksNothing()

@@ -14,7 +14,7 @@ namespace Tests
 			return at < 0 ? null : screen.Substring(at + 5, screen.IndexOfAny(new[] { ' ', ')' }, at + 5) - at - 5);
 		}
 
-		// J4: the runner picks up fruits, which count for the run and the coins, and a power-up that
+		// The runner picks up fruits, which count for the run and the coins, and a power-up that
 		// shows its icon for its base time plus the upgraded one (magnet 5 s + 4 s at level 2).
 		[Fact]
 		public void PowerUpsPickedUpOnTheTrackActForTheirUpgradedTime()
@@ -103,7 +103,7 @@ namespace Tests
 			Assert.Contains("power-ups:", fast.Runner);
 		}
 
-		// J5: an owned rolling start sprints at once; the mango salad and slow motion buttons act and
+		// An owned rolling start sprints at once; the mango salad and slow motion buttons act and
 		// go; each bonus used is one less owned.
 		[Fact]
 		public void OwnedBonusesActAndAreUsedUp()
@@ -145,7 +145,7 @@ namespace Tests
 			Assert.Equal(0, PlayerPrefs.GetInt("Bonus1"));
 		}
 
-		// J8: No on the results leads to the end comic: Replay starts a run at once (with no liana
+		// No on the results leads to the end comic: Replay starts a run at once (with no liana
 		// grabbed on the way back from where the last run ended), Home goes to the
 		// menu, Follow (with nothing locked) goes home too, with the comic's environment chosen.
 		// Social on the results opens the social tab; the shop badge, hidden with too few fruits,
@@ -181,7 +181,7 @@ namespace Tests
 			game.NoErrors();
 		}
 
-		// J11: a liana is grabbed, swung on and left; at a fork the chosen lane's branch is followed;
+		// A liana is grabbed, swung on and left; at a fork the chosen lane's branch is followed;
 		// the chosen environment follows the transition pieces.
 		[Fact]
 		public void LianasForksAndTheChangeOfEnvironment()
